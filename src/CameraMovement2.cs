@@ -34,12 +34,12 @@ public class CameraMovement2 : MonoBehaviour {
             {
                 FromEarthView = false;
                 // Toggling back only resumes the moon orbit and does not move the camera.
-                moon.GetComponent<Orbit>().enabled = true;
+                moon.GetComponent<Modified_Orbit>().enabled = true;
                 
             }
             else if (FromEarthView == false)
             {
-                moon.GetComponent<Orbit>().enabled = false;
+                moon.GetComponent<Modified_Orbit>().enabled = false;
                 FromEarthView = true;
                 // The current rotation is saved so the smooth turn can be skipped when the camera
                 // already faces the mark.

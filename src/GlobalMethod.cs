@@ -210,8 +210,8 @@ public class GlobalMethod : MonoBehaviour
         sb.Append("`");
         sb.Append(checkNum);
         sb.Append("`");
-        // qNum is 0-based on input and is sent 1-based; the replay in Initialize parses field 3
-        // back unchanged, so a replayed record goes out one higher.
+        // qNum is 0-based on input and is sent 1-based; the replay in Initialize turns field 3
+        // back to 0-based, so a replayed record goes out as it was first built.
         sb.Append((qNum + 1));
         sb.Append("`");
         sb.Append(correctAnswer);

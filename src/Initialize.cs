@@ -151,6 +151,8 @@ public class Initialize : MonoBehaviour
         {
             throwingSolvedQuizData();
         }
+
+        StartCoroutine(VersionCheck());
     }
     
     void throwingSolvedQuizData()
@@ -167,7 +169,7 @@ public class Initialize : MonoBehaviour
             tempStrs = strs[i].Split(new char[] {'`'});
             // Field indices follow the layout built in GlobalMethod.Throw; a record with fewer
             // than six fields throws here.
-            GlobalMethod.instance.Throw(int.Parse(tempStrs[2]), int.Parse(tempStrs[3]), tempStrs[4], tempStrs[5], false);
+            GlobalMethod.instance.Throw(int.Parse(tempStrs[2]), int.Parse(tempStrs[3]) - 1, tempStrs[4], tempStrs[5], false);
         }
     }
     
@@ -417,12 +419,12 @@ public class Initialize : MonoBehaviour
             quizPath = GlobalMethod.instance.ReturnAndroidFileDirPath2() + quizFileName;
             StartCoroutine(GetClientVersion(quizPath));
         }
-        else if(System.IO.File.Exists(GlobalValue.instance.local_File_URL2))
+        else if(System.IO.Directory.Exists(GlobalValue.instance.local_File_URL2))
         {
             quizPath = GlobalMethod.instance.ReturnAndroidFileDirPath2() + quizFileName;
             StartCoroutine(FileCreate(quizFileName, quizPath));
         }
-        else if(System.IO.File.Exists(GlobalValue.instance.local_File_URL))
+        else if(System.IO.Directory.Exists(GlobalValue.instance.local_File_URL))
             StartCoroutine(FileCreate(quizFileName, quizPath));
         else
             print("[Error : Unkwon quiz path]");
@@ -434,12 +436,12 @@ public class Initialize : MonoBehaviour
             creditPath = GlobalMethod.instance.ReturnAndroidFileDirPath2() + creditFileName;
             StartCoroutine(GetClientVersion(creditPath));
         }
-        else if(System.IO.File.Exists(GlobalValue.instance.local_File_URL2))
+        else if(System.IO.Directory.Exists(GlobalValue.instance.local_File_URL2))
         {
             creditPath = GlobalMethod.instance.ReturnAndroidFileDirPath2() + creditFileName;
             StartCoroutine(FileCreate(creditFileName, creditPath));
         }
-        else if(System.IO.File.Exists(GlobalValue.instance.local_File_URL))
+        else if(System.IO.Directory.Exists(GlobalValue.instance.local_File_URL))
             StartCoroutine(FileCreate(creditFileName, creditPath));
         else
             print("[Error : Unkwon credit path]");

@@ -11,7 +11,7 @@ public class Modified_line_Orbit_dynamic : MonoBehaviour {
 	public Material LineMaterial;
 	public VectorLine orbitLine;
 	public float slope;
-	private float radius;
+	public float radius;
 	private Vector3 upVector;
 	public int orbitLineResolution = 150;
 	public float linewidth = 0.5f;

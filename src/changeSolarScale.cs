@@ -22,8 +22,8 @@ public class changeSolarScale : MonoBehaviour {
     public GameObject movingCamera;
     public GameObject solarView_Toy, solarView_Real, solarView_Real_After;
 
-    line_Orbit_static line_Orbit_static_earth;
-    line_Orbit_dynamic line_Orbit_dynamic_moon;
+    Modified_line_Orbit_static line_Orbit_static_earth;
+    Modified_line_Orbit_dynamic line_Orbit_dynamic_moon;
     OrbitFor1 orbit_Moon, orbit_Earth;
 
     public GameObject floatingUIPanel;
@@ -31,8 +31,8 @@ public class changeSolarScale : MonoBehaviour {
     private bool isRealScale = true;
     // Use this for initialization
     IEnumerator Start() {
-        line_Orbit_static_earth = earth.GetComponent<line_Orbit_static>();
-        line_Orbit_dynamic_moon = moon.GetComponent<line_Orbit_dynamic>();
+        line_Orbit_static_earth = earth.GetComponent<Modified_line_Orbit_static>();
+        line_Orbit_dynamic_moon = moon.GetComponent<Modified_line_Orbit_dynamic>();
         orbit_Moon = moonSystem.GetComponent<OrbitFor1>();
         orbit_Earth = earthSystem.GetComponent<OrbitFor1>();
         yield return 0;

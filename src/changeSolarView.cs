@@ -62,13 +62,13 @@ public class changeSolarView : MonoBehaviour {
 
     public IEnumerator goToTheEarthSystem() {
         UIcontrol_circleAndLabel(true);
-        earthSystem.GetComponent<Orbit>().enabled = false;
-        moonSystem.GetComponent<Orbit>().enabled = false;
+        earthSystem.GetComponent<Modified_Orbit>().enabled = false;
+        moonSystem.GetComponent<Modified_Orbit>().enabled = false;
         StartCoroutine( flotingUI.changePlusVector(true) );
         yield return StartCoroutine(cameraMove(movingCamera.transform, earthSystemCamera.transform.position));
         // The earth stays still in the earth-system view; only the moon keeps orbiting.
-        earthSystem.GetComponent<Orbit>().enabled = false;
-        moonSystem.GetComponent<Orbit>().enabled = true;
+        earthSystem.GetComponent<Modified_Orbit>().enabled = false;
+        moonSystem.GetComponent<Modified_Orbit>().enabled = true;
         yield return 0;
     }
 
@@ -78,24 +78,24 @@ public class changeSolarView : MonoBehaviour {
             // input until the camera arrives.
             if (Input.GetKey("d")) {
                 UIcontrol_circleAndLabel(false);
-                earthSystem.GetComponent<Orbit>().enabled = false;
-                moonSystem.GetComponent<Orbit>().enabled = false;
+                earthSystem.GetComponent<Modified_Orbit>().enabled = false;
+                moonSystem.GetComponent<Modified_Orbit>().enabled = false;
                 StartCoroutine(flotingUI.changePlusVector(false));
                 yield return StartCoroutine(cameraMove(movingCamera.transform, solarSystemCamera.transform.position));
                 // Both orbits start again only after the camera reaches the solar view.
-                earthSystem.GetComponent<Orbit>().enabled = true;
-                moonSystem.GetComponent<Orbit>().enabled = true;
+                earthSystem.GetComponent<Modified_Orbit>().enabled = true;
+                moonSystem.GetComponent<Modified_Orbit>().enabled = true;
             }
             else if (Input.GetKey("e")) {
-                earthSystem.GetComponent<Orbit>().enabled = false;
-                moonSystem.GetComponent<Orbit>().enabled = false;
+                earthSystem.GetComponent<Modified_Orbit>().enabled = false;
+                moonSystem.GetComponent<Modified_Orbit>().enabled = false;
 
                 yield return StartCoroutine(cameraMove(movingCamera.transform, moonCamera.transform.position));
 
 
 
-                earthSystem.GetComponent<Orbit>().enabled = false;
-                moonSystem.GetComponent<Orbit>().enabled = false;
+                earthSystem.GetComponent<Modified_Orbit>().enabled = false;
+                moonSystem.GetComponent<Modified_Orbit>().enabled = false;
             }
             yield return new WaitForEndOfFrame();
         }

@@ -179,7 +179,7 @@ public class scene6Control : MonoBehaviour {
             // i*i eases the fade. The width goes from 4 to 0 over about 100 steps of 0.02 s,
             // roughly 2 seconds.
             MoonSystem.GetComponent<Modified_line_Orbit_dynamic>().orbitLine.lineWidth = Mathf.Lerp(4, 0, i * i);
-            EarthSystem.GetComponent<line_Orbit_static>().orbitLine.lineWidth = Mathf.Lerp(4, 0, i * i);
+            EarthSystem.GetComponent<Modified_line_Orbit_static>().orbitLine.lineWidth = Mathf.Lerp(4, 0, i * i);
 
             i = i + 0.01f;
             yield return new WaitForSeconds(0.02f);
@@ -188,7 +188,7 @@ public class scene6Control : MonoBehaviour {
         // Drawing stops only after the width reaches about zero, so the lines disappear without a
         // pop.
         MoonSystem.GetComponent<Modified_line_Orbit_dynamic>().orbitLine.StopDrawing3DAuto();
-        EarthSystem.GetComponent<line_Orbit_static>().orbitLine.StopDrawing3DAuto();
+        EarthSystem.GetComponent<Modified_line_Orbit_static>().orbitLine.StopDrawing3DAuto();
     }
 
     /**

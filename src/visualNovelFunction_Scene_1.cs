@@ -111,7 +111,7 @@ public class visualNovelFunction_scene_1 : MonoBehaviour
         onFinished = new EventDelegate(this, "ShowReduceTutorial");
         visualNovelUI.labels[stateIndex - 1].GetComponent<TypewriterEffect>().onFinished.Add(onFinished);
 
-        control.moonSystem.GetComponent<Orbit>().enabled = true;
+        control.moonSystem.GetComponent<Modified_Orbit>().enabled = true;
 
         yield return new WaitForSeconds(2.5f);
         // SwitchOn comes before Reset, so the drag starts this step from a fresh state in its
@@ -367,8 +367,8 @@ public class visualNovelFunction_scene_1 : MonoBehaviour
         Vector3 startPosition = movingCameraTransform.position;
         float prevDelta = 0;
 
-        control.earthSystem.GetComponent<Orbit>().enabled = false;
-        control.moonSystem.GetComponent<Orbit>().enabled = false;
+        control.earthSystem.GetComponent<Modified_Orbit>().enabled = false;
+        control.moonSystem.GetComponent<Modified_Orbit>().enabled = false;
         // In the earth-view branch a two-finger touch only clears dontDragTouch, which ends the
         // loop on the next pass.
         if (!isGoToSolarView)
@@ -502,8 +502,8 @@ public class visualNovelFunction_scene_1 : MonoBehaviour
     }
     public void enableOrbit()
     {
-        planetAndCameraControl.instance.earthSystem.GetComponent<Orbit>().enabled = true;
-        planetAndCameraControl.instance.moonSystem.GetComponent<Orbit>().enabled = true;
+        planetAndCameraControl.instance.earthSystem.GetComponent<Modified_Orbit>().enabled = true;
+        planetAndCameraControl.instance.moonSystem.GetComponent<Modified_Orbit>().enabled = true;
     }
     public IEnumerator scriptOn()
     {
