@@ -202,6 +202,7 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] data;
+        readonly string content;
 
         public TextAsset() : this("")
         {
@@ -209,17 +210,19 @@ namespace UnityEngine
 
         public TextAsset(string text)
         {
+            content = text;
             data = Encoding.UTF8.GetBytes(text);
         }
 
         internal TextAsset(byte[] data)
         {
             this.data = data;
+            content = Encoding.UTF8.GetString(data);
         }
 
         public string text
         {
-            get { return Encoding.UTF8.GetString(data); }
+            get { return content; }
         }
 
         public byte[] bytes
