@@ -114,7 +114,7 @@ public class CreditDynamicSetting : MonoBehaviour
 			else
 			{
 				mList.Add(logo[logoCount]);
-				// Anchors to mList[count - 2], the item two entries back, not the one just before.
+				// The "version" entry adds nothing to mList, so mList[count - 2] is the item just before.
 				logo[logoCount].GetComponent<CreditPadding>().go = mList[count - 2];
 				logo[logoCount].SetActive(true);
 			}
@@ -147,7 +147,7 @@ public class CreditDynamicSetting : MonoBehaviour
 			
 			// Consecutive names sit tight (26); a name after anything else gets the larger gap
 			// (93).
-			if(mList[count-1].name.Contains("name"))
+			if(mList[count-2].name.Contains("name"))
 			{
 				name[nameCount].GetComponent<CreditPadding>().padding = 26;
 			}
