@@ -240,13 +240,12 @@ public class QuizDataLoader : MonoBehaviour
     }
 
     /// <summary>
-    /// Copies server text into the local node using the local language list and counts, then saves
-    /// it and parses the server data.
+    /// Parses the server data, then copies it into the local node using the language list and
+    /// counts that parse set, and saves it.
     /// </summary>
     public void Write()
     {
-        // Language and QuestionLength are set only in Parsing, so before any parse both loops run
-        // zero times.
+        Parsing(serverNode);
         clientNode["version"] = serverNode["version"];
 
         for (int i = 0; i < LanguageLength; i++)
@@ -270,11 +269,7 @@ public class QuizDataLoader : MonoBehaviour
             }
         }
 
-        // path is set only when a cached file was found; with the bundled resource it's still null
-        // here.
-        System.IO.File.WriteAllText (path, clientNode.ToString (), System.Text.Encoding.UTF8);
-
-        Parsing(serverNode);
+        System.IO.File.WriteAllText (GlobalMethod.instance.ReturnAndroidFileDirPath() + fileName, clientNode.ToString (), System.Text.Encoding.UTF8);
     }
 
     public void SetLanguageCode()
