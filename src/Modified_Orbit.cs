@@ -80,7 +80,7 @@ public class Modified_Orbit : MonoBehaviour {
 
 		while (slope < 12)
 		{
-			slope += 0.12f;
+			slope = Mathf.Min(slope + 0.12f, 12f);
 			cos_theta = Mathf.Cos(slope * 3.141592f / 180);
 			sin_theta = Mathf.Sin(slope * 3.141592f / 180);
 			centerPosition = centerTransform.position;

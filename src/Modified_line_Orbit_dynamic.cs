@@ -64,7 +64,7 @@ public class Modified_line_Orbit_dynamic : MonoBehaviour {
 	{
 		while (slope < 12)
 		{
-			slope += 0.12f;
+			slope = Mathf.Min(slope + 0.12f, 12f);
 			upVector = new Vector3(-Mathf.Sin(slope * Mathf.PI / 180), Mathf.Cos(slope * Mathf.PI / 180), 0);
 			yield return new WaitForSeconds(0.02f);
 			orbitLine.Draw3D();

@@ -32,11 +32,11 @@ public class moveManager : MonoBehaviour
 		// the scene.
 		moonPositionMax = moon.transform.position.x + 0.33394f;
 		moonPositionMin = moon.transform.position.x;
+		radius = 1.333f;
 		person.transform.position = moveAroundCircleObejct (earth.transform, pi/2);
 		moon.transform.position.Set (moonPositionMin, 0, 0);
 		beforeScrollVerticalValue = scrollVertical.value;
 		beforeScrollHorizontalValue = scrollHorizontal.value;
-		radius = 1.333f;
 	}
 	
 	void Update () 

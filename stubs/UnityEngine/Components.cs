@@ -162,7 +162,8 @@ namespace UnityEngine
             Vector3 toCenter = transform.TransformPoint(center) - ray.origin;
             float along = Vector3.Dot(toCenter, ray.direction);
             float miss = toCenter.sqrMagnitude - along * along;
-            if (miss > r * r)
+            // Like the engine, a ray that starts inside the sphere (or on it, within float error) does not hit it.
+            if (miss > r * r || toCenter.sqrMagnitude <= r * r * 1.0001f)
             {
                 return -1f;
             }
