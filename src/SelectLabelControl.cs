@@ -47,9 +47,8 @@ public class SelectLabelControl : MonoBehaviour
         int index = 0;
         if (selectName == DrawManager.Continent.Asia.ToString())
         {
-            // The loop stops before the last entry, so the last city of each continent is never
-            // matched. When names repeat, the later match wins.
-            for (int i = 0; i < dm.mAsiaList.Count - 1; i++)
+            // When names repeat, the later match wins.
+            for (int i = 0; i < dm.mAsiaList.Count; i++)
             {
                 if (dm.mCity[dm.mAsiaList[i]].cityName == city)
                 {
@@ -59,7 +58,7 @@ public class SelectLabelControl : MonoBehaviour
         }
         else if (selectName == DrawManager.Continent.Africa.ToString())
         {
-            for (int i = 0; i < dm.mAfricaList.Count - 1; i++)
+            for (int i = 0; i < dm.mAfricaList.Count; i++)
             {
                 if (dm.mCity[dm.mAfricaList[i]].cityName == city)
                 {
@@ -69,7 +68,7 @@ public class SelectLabelControl : MonoBehaviour
         }
         else if (selectName == DrawManager.Continent.Europe.ToString())
         {
-            for (int i = 0; i < dm.mEuropeList.Count - 1; i++)
+            for (int i = 0; i < dm.mEuropeList.Count; i++)
             {
                 if (dm.mCity[dm.mEuropeList[i]].cityName == city)
                 {
@@ -79,7 +78,7 @@ public class SelectLabelControl : MonoBehaviour
         }
         else if (selectName == DrawManager.Continent.MiddleEast.ToString())
         {
-            for (int i = 0; i < dm.mMiddleEastList.Count - 1; i++)
+            for (int i = 0; i < dm.mMiddleEastList.Count; i++)
             {
                 if (dm.mCity[dm.mMiddleEastList[i]].cityName == city)
                 {
@@ -89,7 +88,7 @@ public class SelectLabelControl : MonoBehaviour
         }
         else if (selectName == DrawManager.Continent.SouthAmerica.ToString())
         {
-            for (int i = 0; i < dm.mSouthAmericaList.Count - 1; i++)
+            for (int i = 0; i < dm.mSouthAmericaList.Count; i++)
             {
                 if (dm.mCity[dm.mSouthAmericaList[i]].cityName == city)
                 {
@@ -99,7 +98,7 @@ public class SelectLabelControl : MonoBehaviour
         }
         else if (selectName == DrawManager.Continent.NorthAmerica.ToString())
         {
-            for (int i = 0; i < dm.mNorthAmericaList.Count - 1; i++)
+            for (int i = 0; i < dm.mNorthAmericaList.Count; i++)
             {
                 if (dm.mCity[dm.mNorthAmericaList[i]].cityName == city)
                 {
@@ -109,7 +108,7 @@ public class SelectLabelControl : MonoBehaviour
         }
         else if (selectName == DrawManager.Continent.Oceania.ToString())
         {
-            for (int i = 0; i < dm.mOceaniaList.Count - 1; i++)
+            for (int i = 0; i < dm.mOceaniaList.Count; i++)
             {
                 if (dm.mCity[dm.mOceaniaList[i]].cityName == city)
                 {

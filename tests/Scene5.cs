@@ -178,6 +178,7 @@ class Scene5
         control.panels = new[] { Engine.Obj("CalendarPanel").Add<UIPanel>(), Engine.Obj("MapPanel").Add<UIPanel>() };
         control.tutorialPanel = Engine.Obj("TutorialPanel").Add<UIPanel>();
         control.settingPanel = Engine.Obj("SettingPanel").Add<UIPanel>();
+        control.settingPanel.alpha = geo.panel.alpha = 0;
         control.collider = new[] { Engine.Obj("JumpButton").Add<BoxCollider>(), Engine.Obj("SkyButton").Add<BoxCollider>() };
     }
 }
