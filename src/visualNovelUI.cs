@@ -70,6 +70,10 @@ public class visualNovelUI : MonoBehaviour
 
     void LabelTyped()
     {
-        GameManager.instance.functionContainer.SendMessage("ShowTouchIcon", stateIndex, SendMessageOptions.DontRequireReceiver);
+        // The older container shows no touch icon, so its steps unlock once their label is typed.
+        if (GameManager.instance.functionContainer.GetComponent<functionContainer>() != null)
+            UnLock();
+        else
+            GameManager.instance.functionContainer.SendMessage("ShowTouchIcon", stateIndex, SendMessageOptions.DontRequireReceiver);
     }
 }

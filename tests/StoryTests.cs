@@ -1,0 +1,288 @@
+using System.Reflection;
+using UnityEngine;
+using Vectrosity;
+using Xunit;
+
+// J10 the scene 1 story (the Earth, the Moon and the Sun).
+public class StoryTests
+{
+    visualNovelFunction_scene_1 f;
+    visualNovelUI ui;
+    changeSolarScale scale;
+    GameObject content, sun, earthSys, moonSys, earth, moon, cam, toy;
+    OrbitFor1 earthRun, moonRun;
+
+    static T Tweened<T>(string name, GameObject parent = null) where T : Component
+    {
+        GameObject go = Engine.Obj(name, parent);
+        go.Add<TweenAlpha>().enabled = false;
+        return go.Add<T>();
+    }
+
+    static GameObject At(string name, Vector3 position, GameObject parent = null)
+    {
+        GameObject go = Engine.Obj(name, parent);
+        go.transform.position = position;
+        return go;
+    }
+
+    void Scene1()
+    {
+        Engine.Scene(2, () =>
+        {
+            GameObject container = Engine.Obj("FunctionContainer");
+            GameManager manager = Engine.Obj("GameManager").Add<GameManager>();
+            (manager.functionContainer, manager.menuPanel) = (container, Engine.Obj("Menu").Add<UIPanel>());
+            manager.nextBtn = Engine.Obj("Next");
+            manager.prevBtn = Engine.Obj("Prev");
+            foreach (GameObject b in new[] { manager.nextBtn, manager.prevBtn })
+            {
+                b.Add<UISprite>();
+                b.Add<UIButton>();
+                b.Add<BoxCollider>();
+            }
+
+            sun = At("Sun", Vector3.zero);
+            earthSys = At("EarthSystem", new Vector3(20, 0, 0));
+            moonSys = At("MoonSystem", new Vector3(24, 0, 0));
+            earth = Engine.Obj("Earth", earthSys);
+            moon = Engine.Obj("Moon", moonSys);
+            earth.Add<Modified_line_Orbit_static>().Target = sun;
+            moon.Add<Modified_line_Orbit_dynamic>().Target = earthSys;
+            foreach (GameObject sys in new[] { earthSys, moonSys })
+            {
+                Modified_Orbit orbit = sys.Add<Modified_Orbit>();
+                (orbit.centerObject, orbit.period, orbit.enabled) = (sys == earthSys ? sun : earthSys, 6, false);
+                OrbitFor1 run = sys.Add<OrbitFor1>();
+                (run.centerObject, run.period) = (orbit.centerObject, 60);
+            }
+            (earthRun, moonRun) = (earthSys.GetComponent<OrbitFor1>(), moonSys.GetComponent<OrbitFor1>());
+            cam = At("Main Camera", new Vector3(0, 30, -10));
+            cam.Add<Camera>().tag = "MainCamera";
+
+            planetAndCameraControl control = Engine.Obj("PlanetAndCamera").Add<planetAndCameraControl>();
+            (control.earthSystem, control.moonSystem, control.movingCamera) = (earthSys, moonSys, cam.transform);
+            control.solarSystemView = At("SolarView", cam.transform.position).transform;
+            control.blackBackgroundPanel = Tweened<UIPanel>("Black").gameObject;
+            control.script = Tweened<UIPanel>("Script").gameObject;
+            control.arrowSprite_earthSystem = Tweened<TweenScale>("Arrow").gameObject;
+            control.arrowLabel_earthSystem = Tweened<TweenScale>("ArrowLabel").gameObject;
+
+            scale = Engine.Obj("Scale").Add<changeSolarScale>();
+            (scale.sun, scale.earth, scale.moon, scale.earthSystem, scale.moonSystem) = (sun, earth, moon, earthSys, moonSys);
+            (scale.movingCamera, scale.cameraMovingSpeed) = (cam, 1);
+            scale.sun_Toy = At("SunToy", Vector3.zero);
+            scale.earth_Toy = At("EarthToy", new Vector3(8, 0, 0));
+            scale.moon_Toy = At("MoonToy", new Vector3(9.5f, 0, 0));
+            scale.solarView_Toy = At("ToyView", new Vector3(0, 15, -5));
+            scale.floatingUIPanel = Tweened<UIPanel>("Floating").gameObject;
+
+            drawLine line = Engine.Obj("Line").Add<drawLine>();
+            (line.sun, line.earth, line.moon) = (sun.transform, earth.transform, moon.transform);
+            Engine.Obj("Labels").Add<labelSystem>().yearLabelTween = Tweened<UILabel>("Period").GetComponent<TweenAlpha>();
+
+            ui = Engine.Obj("VisualNovel").Add<visualNovelUI>();
+            ui.labels = new UILabel[12];
+            for (int i = 0; i < 12; i++)
+            {
+                ui.labels[i] = Engine.Obj("Label" + i, ui.gameObject).Add<UILabel>();
+                ui.labels[i].text = "Step " + (i + 1);
+                ui.labels[i].gameObject.Add<TypewriterEffect>().enabled = false;
+            }
+            ui.touchPanel = Tweened<UIPanel>("TouchPanel").gameObject;
+            Tweened<UISprite>("Circle", ui.touchPanel);
+            Tweened<UISprite>("Finger", ui.touchPanel);
+            content = Engine.Obj("Content");
+            UIButtonMessage message = content.Add<UIButtonMessage>();
+            (message.target, message.functionName) = (ui.gameObject, "visualNovelStateMachine");
+
+            f = container.Add<visualNovelFunction_scene_1>();
+            (f.visualNovelUI, f.changeSolarScale, f.control, f.contentCollider) = (ui, scale, control, message);
+            f.orbitControl = new[] { earthRun, moonRun };
+            f.uiCamera = Engine.Obj("UICamera").Add<Camera>();
+            (f.cameraTransform, f.nomalTransform, f.enlargeTransform) = (cam.transform, control.solarSystemView, At("Enlarge", new Vector3(20, 0, 0)));
+            f.novelScript = Tweened<UIPanel>("Novel").gameObject;
+            (f.finalScript, f.SubPanel) = (Engine.Obj("Final").Add<UIPanel>(), Engine.Obj("Sub").Add<UIPanel>());
+            f.finalScriptLabelAnchor = Engine.Obj("FinalLabel").Add<UIAnchor>();
+            (f.ta1, f.ta2) = (Tweened<UISprite>("Ta1").GetComponent<TweenAlpha>(), Tweened<UISprite>("Ta2").GetComponent<TweenAlpha>());
+            f.tutorial1 = Tweened<UIPanel>("Enlarge hint").GetComponent<TweenAlpha>();
+            f.tutorial = Tweened<UIPanel>("Reduce hint").GetComponent<TweenAlpha>();
+            f.tutorial2 = Tweened<UISprite>("Touch icon").GetComponent<TweenAlpha>();
+            f.speedBtn = Engine.Obj("Speed");
+            f.speedLabel = Engine.Obj("SpeedLabel").Add<UILabel>();
+            f.drag = container.Add<TwoTouchDrag>();
+            (f.drag.scene, f.drag.go) = (f, container);
+
+            UILabel intro = Engine.Obj("Intro").Add<UILabel>();
+            intro.text = "Long ago";
+            intro.gameObject.Add<TypewriterEffect>().onFinished.Add(new EventDelegate(f, "FinishInitialLabel"));
+        });
+    }
+
+    static void Pinch()
+    {
+        Input.SetTouches(new Touch { position = new Vector2(100, 100) }, new Touch { position = new Vector2(300, 300), deltaPosition = new Vector2(-20, -20) });
+        Host.Step();
+        Input.SetTouches();
+        Host.Step();
+    }
+
+    bool At(int step)
+    {
+        return ui.labels[step - 1].gameObject.activeSelf;
+    }
+
+    [Fact]
+    public void TapsAndPinchesWalkTheStoryToTheFinalScriptWindow()
+    {
+        Scene1();
+        Host.Run(2f);
+        Assert.False(earthSys.GetComponent<Modified_Orbit>().enabled);
+        Input.PressMouse(0, new Vector2(640, 360));
+        Host.Step();
+        Input.ReleaseMouse(0);
+        Host.Run(1.6f);
+        Assert.True(earthSys.GetComponent<Modified_Orbit>().enabled);
+        Assert.True(At(1));
+
+        Engine.Tap(content);
+        Assert.True(At(1));
+        Host.Run(1f);
+        Engine.Tap(content);
+        Assert.True(At(2));
+        Assert.True(GameObject.Find("Arrow").GetComponent<TweenAlpha>().enabled);
+        Pinch();
+        Assert.True(At(2));
+        Host.Run(2.5f);
+        Assert.Equal(1, f.tutorial1.GetComponent<UIPanel>().alpha);
+        Pinch();
+        Assert.True(At(3));
+        Host.Run(3f);
+        Pinch();
+        Assert.True(At(4));
+
+        Host.Run(5f);
+        Assert.True(At(5));
+        Assert.True(new Vector3(8, 0, 0) == earthSys.transform.position);
+        Assert.True(scale.solarView_Toy.transform.position == cam.transform.position);
+        Assert.Equal(8, earth.GetComponent<Modified_line_Orbit_static>().radius, 3);
+        Assert.Equal(1.5f, moon.GetComponent<Modified_line_Orbit_dynamic>().radius, 3);
+
+        Engine.Tap(content);
+        Host.Run(4f);
+        VectorLine line = (VectorLine)typeof(drawLine).GetField("line", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(drawLine.instance);
+        Assert.Equal(1, line.color.a);
+        Engine.Tap(content);
+        Assert.True(At(7));
+        Host.Run(4f);
+        Assert.True(At(8));
+        Assert.InRange(earthRun.pi, 0.5078191f, 0.53f);
+        Assert.Equal(new[] { sun.transform.position, earth.transform.position, moon.transform.position }, line.points3);
+
+        Host.Run(1f);
+        Engine.Tap(content);
+        Host.Run(1f);
+        Engine.Tap(content);
+        Assert.True(At(10) && f.speedBtn.activeSelf);
+        f.SpeedUp();
+        Assert.Equal("X 2", f.speedLabel.text);
+        Host.Run(6f);
+        Assert.True(At(11) && !f.speedBtn.activeSelf);
+        Assert.InRange(earthRun.pi, 6.2831855f, 6.33f);
+
+        Host.Run(1f);
+        Engine.Tap(content);
+        Assert.True(At(12));
+        Host.Run(1f);
+        Engine.Tap(content);
+        Assert.Equal(1, f.finalScript.alpha);
+        Assert.True(f.finalScript.gameObject.activeSelf);
+        GameManager.instance.CloseFinalBoard();
+        Assert.False(f.finalScript.gameObject.activeSelf);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void TheOlderContainerRunsItsPhasesThroughTheSameStateMachine()
+    {
+        Scene1();
+        GameObject old = null;
+        Host.Build(() =>
+        {
+            old = Engine.Obj("OldContainer");
+            functionContainer c = old.Add<functionContainer>();
+            (c.visualNovelUI, c.initialScript, c.novelScript) = (ui, Tweened<UIPanel>("Initial").gameObject, f.novelScript);
+        });
+        GameManager.instance.functionContainer = old;
+        Host.Run(1f);
+        Input.PressMouse(0, Vector2.zero);
+        Host.Step();
+        Input.ReleaseMouse(0);
+        Host.Run(2.5f);
+        Assert.True(At(1) && !ui.labels[0].enabled);
+        for (int step = 2; step <= 4; step++)
+        {
+            Engine.Tap(content);
+            Host.Run(1f);
+            Assert.True(At(step));
+        }
+    }
+
+    [Theory]
+    [InlineData(2, 0f, 0f)]
+    [InlineData(3, 0f, 0f)]
+    [InlineData(6, 2.9f, 3.1f)]
+    [InlineData(5, 0.4f, 0.6f)]
+    public void ShowTouchIconUnlocksAtOnceForSteps2And3After3SecondsFor6AndHalfASecondOtherwise(int step, float before, float after)
+    {
+        Scene1();
+        Host.Step();
+        f.ShowTouchIcon(step);
+        if (before > 0)
+        {
+            Host.Run(before);
+            ui.visualNovelStateMachine();
+            Assert.True(At(1));
+        }
+        Host.Run(after - before);
+        ui.visualNovelStateMachine();
+        Assert.False(At(1));
+    }
+
+    [Theory]
+    [InlineData("moon", "month", 6.7910047f)]
+    [InlineData("moon", "year", 84.00596f)]
+    [InlineData("earth", "month", 0.5078191f)]
+    [InlineData("earth", "year", 6.2831855f)]
+    public void MonthAndYearRunsStopAtTheirAnglesAndKeepThem(string planet, string run, float limit)
+    {
+        Scene1();
+        Host.Step();
+        OrbitFor1 orbit = planet == "moon" ? moonRun : earthRun;
+        orbit.StartCoroutine(orbit.Orbit(planet, run));
+        Host.Run(80f);
+        Assert.InRange(orbit.pi, limit, limit + 0.021f);
+        float pi = orbit.pi;
+        orbit.StartCoroutine(orbit.Orbit(planet, run));
+        Host.Step(5);
+        Assert.Equal(pi, orbit.pi);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void SpeedUpCyclesThroughX1X2X5X10AndLeavesOtherSpeeds()
+    {
+        Scene1();
+        Host.Step();
+        string seen = "";
+        for (int i = 0; i < 4; i++)
+        {
+            f.SpeedUp();
+            seen += f.speedLabel.text + "/" + moonRun.time + " ";
+        }
+        Assert.Equal("X 2/2 X 5/5 X 10/10 X 1/1 ", seen);
+        earthRun.time = 3;
+        f.SpeedUp();
+        Assert.Equal((3f, 1f), (earthRun.time, moonRun.time));
+    }
+}
