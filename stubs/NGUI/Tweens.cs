@@ -19,12 +19,6 @@ public abstract class UITweener : MonoBehaviour
     [NonSerialized] float factor;
     [NonSerialized] int direction = 1;
 
-    /// <summary>Where the tween stands, 0 at its start and 1 at its end.</summary>
-    public float tweenFactor
-    {
-        get { return factor; }
-    }
-
     public void ResetToBeginning()
     {
         factor = direction > 0 ? 0f : 1f;

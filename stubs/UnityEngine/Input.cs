@@ -15,21 +15,10 @@ namespace UnityEngine
         Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9
     }
 
-    public enum TouchPhase
-    {
-        Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
-    }
-
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
     }
 
     public static class Input
@@ -143,11 +132,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key)
         {
             return down.Contains(Name(key));
-        }
-
-        public static bool GetKeyUp(string name)
-        {
-            return up.Contains(name.ToLowerInvariant());
         }
 
         public static bool GetMouseButton(int button)

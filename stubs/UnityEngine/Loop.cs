@@ -226,11 +226,6 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
 
-        public static float realtimeSinceStartup
-        {
-            get { return (float)Host.unscaledTime; }
-        }
-
         internal static void Reset()
         {
             deltaTime = 0f;
@@ -303,11 +298,6 @@ namespace UnityEngine
         public static void Build(Action build)
         {
             World.Build(build);
-        }
-
-        public static int LevelCount
-        {
-            get { return buildList.Length; }
         }
 
         internal static int IndexOf(string level)

@@ -105,12 +105,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Scales this vector to length 1, or sets it to zero when its length is under 1e-5.</summary>
-        public void Normalize()
-        {
-            this = normalized;
-        }
-
         public static float Distance(Vector3 a, Vector3 b)
         {
             return (a - b).magnitude;
@@ -190,45 +184,6 @@ namespace UnityEngine
                 (float)((ax * c + px * s) * length),
                 (float)((ay * c + py * s) * length),
                 (float)((az * c + pz * s) * length));
-        }
-
-        /// <summary>The angle between the two vectors in degrees, 0..180; 0 when either is (nearly) zero.</summary>
-        public static float Angle(Vector3 from, Vector3 to)
-        {
-            double lengths = Math.Sqrt((double)from.sqrMagnitude * to.sqrMagnitude);
-            if (lengths < 1e-15)
-            {
-                return 0f;
-            }
-            double cos = Dot(from, to) / lengths;
-            cos = Math.Max(-1.0, Math.Min(1.0, cos));
-            return (float)(Math.Acos(cos) * (180.0 / Math.PI));
-        }
-
-        /// <summary>Component-wise maximum.</summary>
-        public static Vector3 Max(Vector3 a, Vector3 b)
-        {
-            return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z));
-        }
-
-        /// <summary>Component-wise minimum.</summary>
-        public static Vector3 Min(Vector3 a, Vector3 b)
-        {
-            return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z));
-        }
-
-        /// <summary>
-        /// Moves current toward target by at most maxDistanceDelta; returns target once within reach.
-        /// </summary>
-        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-        {
-            Vector3 toTarget = target - current;
-            float distance = toTarget.magnitude;
-            if (distance <= maxDistanceDelta || distance == 0f)
-            {
-                return target;
-            }
-            return current + toTarget / distance * maxDistanceDelta;
         }
 
         public static Vector3 operator +(Vector3 a, Vector3 b)
@@ -378,12 +333,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Scales this vector to length 1, or sets it to zero when its length is under 1e-5.</summary>
-        public void Normalize()
-        {
-            this = normalized;
-        }
-
         public static float Distance(Vector2 a, Vector2 b)
         {
             return (a - b).magnitude;
@@ -410,45 +359,6 @@ namespace UnityEngine
         public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t)
         {
             return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-        }
-
-        /// <summary>The angle between the two vectors in degrees, 0..180; 0 when either is (nearly) zero.</summary>
-        public static float Angle(Vector2 from, Vector2 to)
-        {
-            double lengths = Math.Sqrt((double)from.sqrMagnitude * to.sqrMagnitude);
-            if (lengths < 1e-15)
-            {
-                return 0f;
-            }
-            double cos = Dot(from, to) / lengths;
-            cos = Math.Max(-1.0, Math.Min(1.0, cos));
-            return (float)(Math.Acos(cos) * (180.0 / Math.PI));
-        }
-
-        /// <summary>Component-wise maximum.</summary>
-        public static Vector2 Max(Vector2 a, Vector2 b)
-        {
-            return new Vector2(Math.Max(a.x, b.x), Math.Max(a.y, b.y));
-        }
-
-        /// <summary>Component-wise minimum.</summary>
-        public static Vector2 Min(Vector2 a, Vector2 b)
-        {
-            return new Vector2(Math.Min(a.x, b.x), Math.Min(a.y, b.y));
-        }
-
-        /// <summary>
-        /// Moves current toward target by at most maxDistanceDelta; returns target once within reach.
-        /// </summary>
-        public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
-        {
-            Vector2 toTarget = target - current;
-            float distance = toTarget.magnitude;
-            if (distance <= maxDistanceDelta || distance == 0f)
-            {
-                return target;
-            }
-            return current + toTarget / distance * maxDistanceDelta;
         }
 
         public static Vector2 operator +(Vector2 a, Vector2 b)
@@ -689,33 +599,6 @@ namespace UnityEngine
             return new Quaternion(-rotation.x, -rotation.y, -rotation.z, rotation.w);
         }
 
-        /// <summary>The rotation of angle degrees about axis; identity when axis is (nearly) zero.</summary>
-        public static Quaternion AngleAxis(float angle, Vector3 axis)
-        {
-            double length = Math.Sqrt((double)axis.x * axis.x + (double)axis.y * axis.y + (double)axis.z * axis.z);
-            if (length < 1e-5)
-            {
-                return identity;
-            }
-            double half = angle * (Math.PI / 360.0);
-            double s = Math.Sin(half) / length;
-            return new Quaternion((float)(axis.x * s), (float)(axis.y * s), (float)(axis.z * s), (float)Math.Cos(half));
-        }
-
-        /// <summary>
-        /// The angle in degrees, 0..180, of the rotation that takes a to b; 0 when a == b (so that it
-        /// agrees with ==).
-        /// </summary>
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
-            if (dot > 0.999999f)
-            {
-                return 0f;
-            }
-            return (float)(2.0 * Math.Acos(dot) * (180.0 / Math.PI));
-        }
-
         /// <summary>LookRotation(forward, Vector3.up).</summary>
         public static Quaternion LookRotation(Vector3 forward)
         {
@@ -847,39 +730,6 @@ namespace UnityEngine
                 a.w * s + b.w * t).normalized;
         }
 
-        /// <summary>
-        /// Spherical interpolation with t clamped to 0..1, the shorter way round (b is negated when
-        /// Dot(a, b) &lt; 0); Lerp when a and b are nearly the same rotation.
-        /// </summary>
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            if (t >= 1f)
-            {
-                return b.normalized;
-            }
-            double dot = (double)a.x * b.x + (double)a.y * b.y + (double)a.z * b.z + (double)a.w * b.w;
-            double sign = 1.0;
-            if (dot < 0.0)
-            {
-                dot = -dot;
-                sign = -1.0;
-            }
-            if (dot > 0.9999)
-            {
-                return Lerp(a, b, t);
-            }
-            double angle = Math.Acos(Math.Min(dot, 1.0));
-            double sinAngle = Math.Sin(angle);
-            double wa = Math.Sin((1.0 - t) * angle) / sinAngle;
-            double wb = sign * Math.Sin(t * angle) / sinAngle;
-            return new Quaternion(
-                (float)(a.x * wa + b.x * wb),
-                (float)(a.y * wa + b.y * wb),
-                (float)(a.z * wa + b.z * wb),
-                (float)(a.w * wa + b.w * wb)).normalized;
-        }
-
         /// <summary>This quaternion scaled to length 1, or identity when its length is (nearly) zero.</summary>
         public Quaternion normalized
         {
@@ -926,9 +776,6 @@ namespace UnityEngine
         public const float Rad2Deg = (float)(180.0 / Math.PI);
         public const float Infinity = float.PositiveInfinity;
 
-        /// <summary>The smallest positive float (float.Epsilon).</summary>
-        public const float Epsilon = float.Epsilon;
-
         public static float Sin(float f)
         {
             return (float)Math.Sin(f);
@@ -944,20 +791,10 @@ namespace UnityEngine
             return (float)Math.Tan(f);
         }
 
-        public static float Asin(float f)
-        {
-            return (float)Math.Asin(f);
-        }
-
         /// <summary>NaN outside -1..1.</summary>
         public static float Acos(float f)
         {
             return (float)Math.Acos(f);
-        }
-
-        public static float Atan(float f)
-        {
-            return (float)Math.Atan(f);
         }
 
         public static float Atan2(float y, float x)
@@ -1041,53 +878,15 @@ namespace UnityEngine
             return (float)Math.Pow(f, p);
         }
 
-        public static float Exp(float power)
-        {
-            return (float)Math.Exp(power);
-        }
-
-        /// <summary>The natural logarithm.</summary>
-        public static float Log(float f)
-        {
-            return (float)Math.Log(f);
-        }
-
         public static float Floor(float f)
         {
             return (float)Math.Floor(f);
-        }
-
-        public static float Ceil(float f)
-        {
-            return (float)Math.Ceiling(f);
         }
 
         /// <summary>The nearest integer; halves go to the even one.</summary>
         public static float Round(float f)
         {
             return (float)Math.Round(f);
-        }
-
-        public static int FloorToInt(float f)
-        {
-            return (int)Math.Floor(f);
-        }
-
-        public static int CeilToInt(float f)
-        {
-            return (int)Math.Ceiling(f);
-        }
-
-        /// <summary>The nearest integer; halves go to the even one.</summary>
-        public static int RoundToInt(float f)
-        {
-            return (int)Math.Round(f);
-        }
-
-        /// <summary>1 when f is positive or zero, -1 when it is negative.</summary>
-        public static float Sign(float f)
-        {
-            return f >= 0f ? 1f : -1f;
         }
 
         public static float Clamp(float value, float min, float max)
@@ -1139,59 +938,6 @@ namespace UnityEngine
         public static float LerpUnclamped(float a, float b, float t)
         {
             return a + (b - a) * t;
-        }
-
-        /// <summary>Where value lies between a and b, clamped to 0..1; 0 when a == b.</summary>
-        public static float InverseLerp(float a, float b, float value)
-        {
-            if (a == b)
-            {
-                return 0f;
-            }
-            return Clamp01((value - a) / (b - a));
-        }
-
-        /// <summary>Moves current toward target by at most maxDelta; returns target once within reach.</summary>
-        public static float MoveTowards(float current, float target, float maxDelta)
-        {
-            if (Math.Abs(target - current) <= maxDelta)
-            {
-                return target;
-            }
-            return current + Sign(target - current) * maxDelta;
-        }
-
-        /// <summary>t wrapped into 0..length.</summary>
-        public static float Repeat(float t, float length)
-        {
-            return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
-        }
-
-        /// <summary>t bounced back and forth between 0 and length.</summary>
-        public static float PingPong(float t, float length)
-        {
-            t = Repeat(t, length * 2f);
-            return length - Math.Abs(t - length);
-        }
-
-        /// <summary>The shortest difference from current to target in degrees, in -180..180.</summary>
-        public static float DeltaAngle(float current, float target)
-        {
-            float delta = Repeat(target - current, 360f);
-            if (delta > 180f)
-            {
-                delta -= 360f;
-            }
-            return delta;
-        }
-
-        /// <summary>
-        /// True when a and b differ by less than a millionth of the larger of them (or by a few
-        /// float.Epsilon near 0).
-        /// </summary>
-        public static bool Approximately(float a, float b)
-        {
-            return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
         }
 
         /// <summary>
@@ -1249,8 +995,6 @@ namespace UnityEngine
         public static Color yellow { get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); } }
         public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
         public static Color magenta { get { return new Color(1f, 0f, 1f, 1f); } }
-        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
-
         /// <summary>a + (b - a) * t on each channel, with t clamped to 0..1.</summary>
         public static Color Lerp(Color a, Color b, float t)
         {
@@ -1417,34 +1161,9 @@ namespace UnityEngine
             set { heightField = value; }
         }
 
-        public float xMin
-        {
-            get { return xField; }
-        }
-
-        public float yMin
-        {
-            get { return yField; }
-        }
-
-        public float xMax
-        {
-            get { return xField + widthField; }
-        }
-
-        public float yMax
-        {
-            get { return yField + heightField; }
-        }
-
         public Vector2 center
         {
             get { return new Vector2(xField + widthField / 2f, yField + heightField / 2f); }
-        }
-
-        public Vector2 size
-        {
-            get { return new Vector2(widthField, heightField); }
         }
 
         public void Set(float x, float y, float width, float height)
@@ -1453,12 +1172,6 @@ namespace UnityEngine
             yField = y;
             widthField = width;
             heightField = height;
-        }
-
-        /// <summary>True when xMin &lt;= point.x &lt; xMax and yMin &lt;= point.y &lt; yMax.</summary>
-        public bool Contains(Vector2 point)
-        {
-            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
         }
 
         /// <summary>Exact comparison of x, y, width and height.</summary>
@@ -1551,7 +1264,7 @@ namespace UnityEngine
         {
             float along = Vector3.Dot(ray.direction, normalField);
             float toPlane = -Vector3.Dot(ray.origin, normalField) - distanceField;
-            if (Mathf.Approximately(along, 0f))
+            if (Math.Abs(along) < 1e-12f)
             {
                 enter = 0f;
                 return false;

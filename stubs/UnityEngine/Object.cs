@@ -276,11 +276,6 @@ namespace UnityEngine
             World.SendMessage(this, methodName, value, true, options);
         }
 
-        public bool CompareTag(string other)
-        {
-            return tag == other;
-        }
-
         public static GameObject Find(string name)
         {
             foreach (GameObject go in World.Objects())
@@ -369,11 +364,6 @@ namespace UnityEngine
         {
             owner.SendMessage(methodName, value, options);
         }
-
-        public bool CompareTag(string other)
-        {
-            return owner.tag == other;
-        }
     }
 
     public class Behaviour : Component
@@ -434,11 +424,6 @@ namespace UnityEngine
         public void StopCoroutine(string methodName)
         {
             Scheduler.Stop(this, c => c.methodName == methodName);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Scheduler.Stop(this, c => true);
         }
 
         public static void print(object message)
@@ -584,11 +569,6 @@ namespace UnityEngine
         public Vector3 TransformDirection(Vector3 direction)
         {
             return rotation * direction;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
         }
 
         public int childCount

@@ -188,10 +188,6 @@ namespace UnityEngine
             values.Clear();
         }
 
-        public static void Save()
-        {
-        }
-
         /// <summary>For the host: every pref as it stands.</summary>
         public static Dictionary<string, object> All()
         {
@@ -443,7 +439,6 @@ namespace UnityEngine
 
     public class LocationService
     {
-        public bool isEnabledByUser;
         public LocationInfo lastData;
 
         public void Start(float desiredAccuracyInMeters, float updateDistanceInMeters)

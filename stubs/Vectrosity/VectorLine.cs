@@ -23,9 +23,6 @@ namespace Vectrosity
         public Transform drawTransform;
         public Material material;
         public LineType lineType;
-        /// <summary>How many times the line was drawn, and whether it is redrawn every frame.</summary>
-        public int timesDrawn;
-        public bool isAutoDrawing;
         readonly List<Color> colors = new List<Color>();
         Color lineColor = Color.white;
 
@@ -94,24 +91,20 @@ namespace Vectrosity
         public void Draw()
         {
             FindCanvas("VectorCanvas");
-            timesDrawn++;
         }
 
         public void Draw3D()
         {
             FindCanvas("VectorCanvas3D");
-            timesDrawn++;
         }
 
         public void Draw3DAuto()
         {
             Draw3D();
-            isAutoDrawing = true;
         }
 
         public void StopDrawing3DAuto()
         {
-            isAutoDrawing = false;
         }
 
         /// <summary>Fills the line's points with a closed circle around origin in the plane normal to up.</summary>
