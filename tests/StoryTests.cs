@@ -79,7 +79,9 @@ public class StoryTests
 
             drawLine line = Engine.Obj("Line").Add<drawLine>();
             (line.sun, line.earth, line.moon) = (sun.transform, earth.transform, moon.transform);
-            Engine.Obj("Labels").Add<labelSystem>().yearLabelTween = Tweened<UILabel>("Period").GetComponent<TweenAlpha>();
+            TweenAlpha period = Tweened<UILabel>("Period").GetComponent<TweenAlpha>();
+            (period.from, period.to, period.GetComponent<UILabel>().alpha) = (0, 1, 0);
+            Engine.Obj("Labels").Add<labelSystem>().yearLabelTween = period;
 
             ui = Engine.Obj("VisualNovel").Add<visualNovelUI>();
             ui.labels = new UILabel[12];
@@ -176,6 +178,7 @@ public class StoryTests
         Assert.True(At(7));
         Host.Run(4f);
         Assert.True(At(8));
+        Assert.Equal(1, GameObject.Find("Period").GetComponent<UILabel>().alpha);
         Assert.InRange(earthRun.pi, 0.5078191f, 0.53f);
         Assert.Equal(new[] { sun.transform.position, earth.transform.position, moon.transform.position }, line.points3);
 
@@ -267,6 +270,19 @@ public class StoryTests
         Host.Step(5);
         Assert.Equal(pi, orbit.pi);
         Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void TheCameraEasesBackToTheSolarSystemViewAndEndsThere()
+    {
+        Scene1();
+        Host.Step();
+        cam.transform.position = new Vector3(20, 2.5f, 0);
+        planetAndCameraControl.instance.StartCoroutine(planetAndCameraControl.instance.goToTheSolarSystemView());
+        Host.Run(0.3f);
+        Assert.InRange(cam.transform.position.x, 10f, 19.99f);
+        Host.Run(1.2f);
+        Assert.True(cam.transform.position == new Vector3(0, 30, -10));
     }
 
     [Fact]
