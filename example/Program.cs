@@ -89,7 +89,7 @@ public static class Program
                 string version = File.Exists(file) ? Version(file) : null;
                 if (version != null && (!versions.ContainsKey(kind) || versions[kind] != version))
                 {
-                    Console.WriteLine("[host] at " + Time.time.ToString("0.00") + " s the local " + kind + " file has version " + version);
+                    Console.WriteLine("[host] at " + Time.time.ToString("0.00") + " s the local " + kind + " file has version " + version + (kind == "credit" ? ": " + Entries(file) : ""));
                     versions[kind] = version;
                 }
             }
@@ -106,6 +106,13 @@ public static class Program
             Console.WriteLine("  " + post.Path + " " + string.Join("&", post.Fields.Select(f => f.Key + "=" + f.Value)));
         Console.WriteLine("Java plugin calls: " + string.Join(", ", AndroidJavaClass.Calls.Select(c => c.method)));
         Console.WriteLine("Scene now: " + Application.loadedLevel + " \"" + Application.loadedLevelName + "\" at " + Time.time.ToString("0.00") + " s");
+    }
+
+    /// <summary>A credit file's entries after "version": each title, and its text where it has one.</summary>
+    static string Entries(string file)
+    {
+        using JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file).TrimStart('\uFEFF'));
+        return string.Join(", ", doc.RootElement.EnumerateObject().Skip(1).Select(e => e.Value.GetProperty("title") + (e.Value.TryGetProperty("text", out JsonElement text) ? " " + text : "")));
     }
 
     static string Version(string file)

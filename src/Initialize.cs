@@ -322,7 +322,7 @@ public class Initialize : MonoBehaviour
                 if(string.Equals(name, "platform"))
                     SettingAppList(0);
                 else
-                    StartCoroutine(Finish());
+                    ClientCheck();
             }
             else
             {
@@ -552,10 +552,10 @@ public class Initialize : MonoBehaviour
 
         creditClientNode["version"] = creditServerNode["version"];
         
-        // Copies every entry except one, matching the "version" field at the top level.
+        // Copies every entry after "version", which sits at position 0.
         int num = creditServerNode.Count - 1;
         
-        for (int i = 0; i < num; i++)
+        for (int i = 1; i <= num; i++)
         {
             creditClientNode[i]["title"] = creditServerNode[i]["title"];
             if (creditClientNode[i]["title"] == "text")
@@ -564,7 +564,7 @@ public class Initialize : MonoBehaviour
             }
             else if (creditClientNode[i]["title"] == "name")
             {
-                creditClientNode[i]["name"] = creditServerNode[i]["name"];
+                creditClientNode[i]["text"] = creditServerNode[i]["text"];
             }
         }
 

@@ -18,7 +18,7 @@ public class MyCameraOrbit : MonoBehaviour
     bool isDisabled;
     Vector3 lastMouse;
 
-    void Start()
+    void OnEnable()
     {
         setState();
     }
@@ -31,6 +31,8 @@ public class MyCameraOrbit : MonoBehaviour
             return;
         }
 
+        if (Input.GetMouseButtonDown(0))
+            lastMouse = Input.mousePosition;
         Vector3 delta = Input.mousePosition - lastMouse;
         lastMouse = Input.mousePosition;
         x += delta.x * xSpeed;

@@ -67,7 +67,7 @@ public class NotiControl : MonoBehaviour
 		// Scene index is sent one less than the loaded level, the same offset QuickMenuControl
 		// uses.
 		form.AddField("sceneNumber", Application.loadedLevel-1);
-		form.AddField("pushID", PlayerPrefs.GetString ("rId", "0"));
+		form.AddField("pushID", PlayerPrefs.GetString ("pushID", "0"));
 		form.AddField("phoneNumber", PlayerPrefs.GetString ("num", "0"));
 		form.AddField ("language", PlayerPrefs.GetString("Language"));
 		form.AddField (

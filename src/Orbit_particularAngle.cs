@@ -57,11 +57,6 @@ public class Orbit_particularAngle : MonoBehaviour {
 				// arc length.
 				t += Time.deltaTime * speed * 6f;
 				pi = Mathf.Lerp (startPi, targetRadian, t);
-				// Stops once the angle is within 0.00001 rad of the target, or past it; this
-				// assumes TargetAngle is larger than StartAngle.
-				if (-pi + TargetAngle * angleToRadian < 0.00001f) {
-					break;
-				}
 				cos_pi = Mathf.Cos(pi);
 				sin_pi = Mathf.Sin(pi);
 
@@ -72,6 +67,11 @@ public class Orbit_particularAngle : MonoBehaviour {
 				);
 
 				transform.position = newPosition;
+				// Stops once the body is placed within 0.00001 rad of the target, or past it; this
+				// assumes TargetAngle is larger than StartAngle.
+				if (-pi + TargetAngle * angleToRadian < 0.00001f) {
+					break;
+				}
 				yield return 0;
 			}
 			yield return 0;
@@ -83,11 +83,6 @@ public class Orbit_particularAngle : MonoBehaviour {
 				// The return move is faster, taking about period/50 seconds.
 				t += Time.deltaTime * speed * 50;
 				pi = Mathf.Lerp (startPi, targetRadian, t);
-				// Mirrors the forward check: ends when the angle has dropped to StartAngle or
-				// below.
-				if (pi - StartAngle * angleToRadian < 0.00001f) {
-					break;
-				}
 				cos_pi = Mathf.Cos (pi);
 				sin_pi = Mathf.Sin (pi);
 
@@ -98,6 +93,11 @@ public class Orbit_particularAngle : MonoBehaviour {
 				);
 
 				transform.position = newPosition;
+				// Mirrors the forward check: ends once the body is placed at StartAngle or
+				// below.
+				if (pi - StartAngle * angleToRadian < 0.00001f) {
+					break;
+				}
 				yield return 0;
 			}
 			yield return 0;

@@ -241,7 +241,8 @@ public class QuizDataLoader : MonoBehaviour
 
     /// <summary>
     /// Parses the server data, then copies it into the local node using the language list and
-    /// counts that parse set, and saves it.
+    /// counts that parse set, and saves it to the file it was read from (the first root when the
+    /// bundled resource was read).
     /// </summary>
     public void Write()
     {
@@ -269,7 +270,7 @@ public class QuizDataLoader : MonoBehaviour
             }
         }
 
-        System.IO.File.WriteAllText (GlobalMethod.instance.ReturnAndroidFileDirPath() + fileName, clientNode.ToString (), System.Text.Encoding.UTF8);
+        System.IO.File.WriteAllText (path == null ? GlobalMethod.instance.ReturnAndroidFileDirPath() + fileName : path.Substring("file:///".Length), clientNode.ToString (), System.Text.Encoding.UTF8);
     }
 
     public void SetLanguageCode()

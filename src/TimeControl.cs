@@ -26,11 +26,16 @@ public class TimeControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Puts the clock at 00:00 of a yyyyMMdd date, e.g. 19800101 is row 0 of table 1.
+    /// Puts the clock at 00:00 of a yyyyMMdd date, e.g. 19800101 is row 0 of table 1; a date outside
+    /// the tables (1960-01-01 to 2039-12-31) is taken as the nearest one inside.
     /// </summary>
     public void JumpDate(int date)
     {
         DateTime day = new DateTime(date / 10000, date / 100 % 100, date % 100);
+        if (day < new DateTime(1960, 1, 1))
+            day = new DateTime(1960, 1, 1);
+        else if (day > new DateTime(2039, 12, 31))
+            day = new DateTime(2039, 12, 31);
         move.DecadeCount = (day.Year - 1960) / 20;
         move.count = (int)(day - new DateTime(1960 + 20 * move.DecadeCount, 1, 1)).TotalDays * 12;
         move.tick = 0;

@@ -125,6 +125,11 @@ public class DemoTests
     public void Key6ShrinksToRealScaleAtTheTableRowAndFollowsTheEarth()
     {
         Scene6();
+        // A press that does not move turns nothing.
+        Input.PressMouse(0, new Vector2(900, 100));
+        Host.Step();
+        Input.ReleaseMouse(0);
+        Assert.True(Quaternion.identity == cam.transform.rotation);
         Engine.Key("8");
         Engine.Key("6");
         Assert.Null(GameObject.Find("Cone") ?? GameObject.Find("MoonCone"));
@@ -133,6 +138,16 @@ public class DemoTests
         Assert.Equal(P(earthSys) + data.MoonPosiData3[51864] * 0.17f, P(moonSys));
         Assert.Equal(earthSys.transform, cam.transform.parent);
         Assert.Null(GameObject.Find("Grid") ?? GameObject.Find("VectorCanvas3D"));
+
+        // Re-enabled, the orbit takes the camera's new distance: a drag keeps it 3 from the earth.
+        Quaternion turn = cam.transform.rotation;
+        Input.PressMouse(0, new Vector2(900, 100));
+        Host.Step();
+        Input.mousePosition = new Vector2(950, 100);
+        Host.Step();
+        Input.ReleaseMouse(0);
+        Assert.False(turn == cam.transform.rotation);
+        Assert.Equal(3, Vector3.Distance(P(cam), P(earthSys)), 3);
         Assert.Empty(Host.Errors);
     }
 
@@ -319,14 +334,14 @@ public class DemoTests
         Assert.True(P(rig) == view.position && rig.transform.rotation == view.rotation);
         Assert.Equal(key == "c" ? moonMount.transform : cameras.transform, rig.transform.parent);
         Host.Run(1.5f);
-        Assert.Equal(key == "a" ? 0 : 4, P(moonSys).z, 0);
+        Assert.Equal(key == "a" ? 0 : 4, P(moonSys).z, 3);
 
         Engine.Key(key);
         Assert.Equal(cameras.transform, rig.transform.parent);
         Assert.True(Host.RunUntil(() => overview.rect.x == 1, 10));
         Assert.True(P(rig) == home.position && rig.transform.rotation == home.rotation);
         Assert.Equal(mask, camera.cullingMask);
-        Assert.Equal(0, P(moonSys).z, 0);
+        Assert.Equal(0, P(moonSys).z, 3);
         Assert.Empty(Host.Errors);
     }
 

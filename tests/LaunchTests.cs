@@ -38,6 +38,9 @@ public class LaunchTests
         Assert.True(Time.time >= 5f);
         Assert.Equal(2, Engine.Version(Local("question")));
         Assert.Equal(2, Engine.Version(Local("credit")));
+        // The server's copy answered the version check; its changed name and last entry arrived.
+        SimpleJSON.JSONNode credit = SimpleJSON.JSONNode.Parse(File.ReadAllText(Local("credit")));
+        Assert.Equal("credit_name_tester|text Thanks for playing", (string)credit["6"]["text"] + "|" + (string)credit["8"]["title"] + " " + (string)credit["8"]["text"]);
         Assert.Equal("push-1", PlayerPrefs.GetString("pushID"));
         Assert.Equal("日本語", PlayerPrefs.GetString("Language"));
         Assert.Equal(1, PlayerPrefs.GetInt("ios"));
@@ -116,6 +119,8 @@ public class LaunchTests
         Host.Step(2);
         string queued = "com.dorlefen.solareclipse`p7`0`1`1`3.5~com.dorlefen.solareclipse`p7`0`2`0`4";
         Assert.Equal(queued, PlayerPrefs.GetString("quizData"));
+        // With the server unreachable the launch still moves on.
+        Assert.True(Host.RunUntil(() => Application.loadedLevel == 1, 10f));
 
         // A replay that fails again keeps the queue as it was.
         Launch(serverUp: false);

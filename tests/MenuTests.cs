@@ -348,7 +348,7 @@ public class MenuTests
         server.Start();
         string file = Path.Combine(Application.persistentDataPath, "notidata.txt");
         File.WriteAllText(file, server.Url + "notice\nsecond line\n");
-        PlayerPrefs.SetString("rId", "push-9");
+        new GameObject().AddComponent<Initialize>().ReceiveID("push-9");
         PlayerPrefs.SetString("Language", "English");
         NotiControl noti = null;
         Engine.Scene(1, () => noti = Notice(), false);

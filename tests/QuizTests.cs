@@ -239,6 +239,7 @@ public class QuizTests
     [InlineData("sdcard2", 0, "local")]
     [InlineData("sdcard", 2, "local")]
     [InlineData("sdcard", 3, "server")]
+    [InlineData("sdcard2", 3, "server")]
     [InlineData(null, 3, "server")]
     public void QuestionsComeFromTheCachedFileOrResourceUnlessTheServerHasAHigherVersion(string cached, int serverVersion, string from)
     {
@@ -247,7 +248,7 @@ public class QuizTests
         Assert.Equal("en q0 " + from, qm.QuestionLabel.text);
         if (from == "server")
         {
-            SimpleJSON.JSONNode saved = SimpleJSON.JSONNode.Parse(File.ReadAllText(Path.Combine(root, "sdcard", Program.AppFolder, Name)));
+            SimpleJSON.JSONNode saved = SimpleJSON.JSONNode.Parse(File.ReadAllText(Path.Combine(root, cached ?? "sdcard", Program.AppFolder, Name)));
             Assert.Equal("3 jp q1 server", saved["version"].AsInt + " " + (string)saved["jp"][1]["question"]);
         }
         server.Dispose();

@@ -55,6 +55,20 @@ public class SimulatorTests
     }
 
     [Theory]
+    [InlineData(1960, 1, 1, 0, 0)]
+    [InlineData(2040, 3, 20, 3, 7304 * 12)]
+    public void AJumpBeyondTheTablesLandsOnTheNearestDayTheyHold(int y, int m, int d, int decade, int row)
+    {
+        Scene5 s = Scene5.Build(false);
+        s.jump.jumpTime = new DateTime(y, m, d);
+        s.jump.gotoDate();
+        Assert.Equal((decade, row), (move.DecadeCount, move.count));
+        Host.Step(3);
+        Assert.True(move.count > row);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Theory]
     [InlineData(1f, 4, 104, 0)]
     [InlineData(0.5f, 3, 101, 250)]
     [InlineData(0.01f, 3, 100, 15)]
