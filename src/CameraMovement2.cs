@@ -33,8 +33,10 @@ public class CameraMovement2 : MonoBehaviour {
             if (FromEarthView == true)
             {
                 FromEarthView = false;
-                // Toggling back only resumes the moon orbit and does not move the camera.
+                // Toggling back resumes the moon orbit and stops turning the camera to the mark; it
+                // does not move the camera.
                 moon.GetComponent<Modified_Orbit>().enabled = true;
+                StopCoroutine("GoToEarthView");
                 
             }
             else if (FromEarthView == false)
@@ -44,7 +46,7 @@ public class CameraMovement2 : MonoBehaviour {
                 // The current rotation is saved so the smooth turn can be skipped when the camera
                 // already faces the mark.
                 tempRotation = transform.rotation.eulerAngles;
-                StartCoroutine(GoToEarthView());
+                StartCoroutine("GoToEarthView");
             }
         }
 	}
@@ -68,7 +70,7 @@ public class CameraMovement2 : MonoBehaviour {
 
             transform.LookAt(LookAtMark.transform);
             // This loop never moves the camera, so it ends only if the camera is placed exactly at
-            // EndPosition by other means.
+            // EndPosition by other means, or when the key toggles back.
             if (transform.position == EndPosition)
             {
                 break;

@@ -20,7 +20,7 @@ public class Scene2CameraAlphaControl : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// this tells the camera to render with the custom shader
-		this.GetComponent<Camera>().RenderWithShader (customShader, string.Empty);
+		this.GetComponent<Camera>().SetReplacementShader (customShader, string.Empty);
 	}
 	
 	// Update is called once per frame

@@ -34,6 +34,8 @@ public class TutorialButtonScaleControl : MonoBehaviour
 	public void Reset()
 	{
 		isContinue = false;
+		count = 0;
+		isReverse = true;
 		this.GetComponent<UISprite>().width = width;
 		this.GetComponent<UISprite>().height = height;
 	}
@@ -53,7 +55,7 @@ public class TutorialButtonScaleControl : MonoBehaviour
 	
 	private IEnumerator ScaleControl()
 	{
-		// count and isReverse are not cleared by Reset, so a new pulse resumes the old phase.
+		// Reset clears count and isReverse, so a new pulse grows from the restored size.
 		if (count == limitCount)
 		{
 			isReverse = !isReverse;

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Camera rig driven by keys a, b and c; each key toggles between the overview and one close view.
+/// Camera rig driven by keys a, b and c; each key toggles between the overview and one close view,
+/// and while a close view is shown only its own key (back to the overview) is taken.
 /// Holding a key re-enters the branch every frame once a transition ends, so a held key flips the
 /// view back and forth.
 /// </summary>
@@ -47,7 +48,7 @@ public class ViewChange : MonoBehaviour {
 		
 
 		while(true) {
-			if(Input.GetKey("a")) {
+			if(Input.GetKey("a") && !isEarthNightTimeView && !isMoonView) {
 				if(!isEarthDayTimeView) {
 
 					cameraLayerToggle("lines");
@@ -79,7 +80,7 @@ public class ViewChange : MonoBehaviour {
 					isEarthDayTimeView = false;
 				}
 			}
-			else if(Input.GetKey("b")) {
+			else if(Input.GetKey("b") && !isEarthDayTimeView && !isMoonView) {
 				if(!isEarthNightTimeView) {
 					cameraLayerToggle("lines");
 					cameraLayerToggle("earthShadow");
@@ -94,7 +95,7 @@ public class ViewChange : MonoBehaviour {
 					
 					StartCoroutine(defaultViewCamera_Emerge(false));					
 					// Kept so the matching leave branch can stop this exact coroutine; it is also
-					// written by the moon branch, so only one close view should hold it at a time.
+					// written by the moon branch, which is not entered while this view is shown.
 					TemporaryCoroutine = StartCoroutine(Orbit.UpdateCoroutine(false));
 				}
 				else if(isEarthNightTimeView) {					
@@ -117,7 +118,7 @@ public class ViewChange : MonoBehaviour {
 					isEarthNightTimeView = false;
 				}
 			}	
-			else if(Input.GetKey("c")) {
+			else if(Input.GetKey("c") && !isEarthDayTimeView && !isEarthNightTimeView) {
 				if(!isMoonView) {
 
 					cameraLayerToggle("lines");

@@ -133,9 +133,9 @@ public class changeSolarScale : MonoBehaviour {
             movingCameraTransform.rotation = temp;
 
 
-            // Only the x Euler angle is checked, so the loop ends when pitch and position match,
-            // whatever the yaw.
-            if (movingCameraTransform.rotation.eulerAngles.x == targetTransform.rotation.eulerAngles.x
+            // Quaternion == compares within a small tolerance, so the loop ends once rotation and
+            // position match, whatever rounding the Euler angles carry.
+            if (movingCameraTransform.rotation == targetTransform.rotation
                 && movingCameraTransform.position == targetTransform.position) break;
 
             yield return new WaitForEndOfFrame();

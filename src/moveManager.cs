@@ -34,7 +34,7 @@ public class moveManager : MonoBehaviour
 		moonPositionMin = moon.transform.position.x;
 		radius = 1.333f;
 		person.transform.position = moveAroundCircleObejct (earth.transform, pi/2);
-		moon.transform.position.Set (moonPositionMin, 0, 0);
+		moon.transform.position = new Vector3 (moonPositionMin, 0, 0);
 		beforeScrollVerticalValue = scrollVertical.value;
 		beforeScrollHorizontalValue = scrollHorizontal.value;
 	}

@@ -390,9 +390,9 @@ public class scene6Control : MonoBehaviour {
         yield return StartCoroutine("rotateOnTop");
 
         float i = 0, color =0;
-        // Index 51864 of EarthPosiData3, scaled by 0.05, is the target position for both systems
-        // in this animation.
-        Vector3 m_d = GetComponent<DrawManager>().EarthPosiData3[51864] * 0.05f;
+        // Index 51864 of EarthPosiData3, scaled by 0.05, is the Earth system's target in this
+        // animation; the Moon system's adds its own offset, as after the loop.
+        Vector3 m_d = GetComponent<DrawManager>().EarthPosiData3[51864] * 0.05f + GetComponent<DrawManager>().MoonPosiData3[51864] * 0.17f;
         Vector3 e_d = GetComponent<DrawManager>().EarthPosiData3[51864] * 0.05f ;
 
         MoonCam.orthographicSize = 0.007f;

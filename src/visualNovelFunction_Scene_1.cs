@@ -434,6 +434,7 @@ public class visualNovelFunction_scene_1 : MonoBehaviour
                     // 0.04.
                     t += cameraMovingSpeed * (deltaMagnitudeDifference / 500);
                     t = Mathf.Clamp01(t);
+                    movingCameraTransform.position = Vector3.Lerp(startPosition, targetPosition, t);
                 }
 
                 if (Input.GetKey("a"))
@@ -441,8 +442,6 @@ public class visualNovelFunction_scene_1 : MonoBehaviour
                     t += Time.deltaTime * cameraMovingSpeed;
                     t = Mathf.Clamp01(t);
 
-                    // The camera is repositioned only inside this key branch; a pinch changes t
-                    // but has no visible effect until then.
                     movingCameraTransform.position = Vector3.Lerp(startPosition, targetPosition, t);
                 }
                 if (movingCameraTransform.position == targetPosition)

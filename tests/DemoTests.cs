@@ -335,6 +335,10 @@ public class DemoTests
         Assert.Equal(key == "c" ? moonMount.transform : cameras.transform, rig.transform.parent);
         Host.Run(1.5f);
         Assert.Equal(key == "a" ? 0 : 4, P(moonSys).z, 3);
+        // Another view's key is not taken while this view is shown.
+        Engine.Key(key == "c" ? "b" : "c");
+        Host.Run(2);
+        Assert.True(P(rig) == view.position && camera.cullingMask == (mask ^ bits));
 
         Engine.Key(key);
         Assert.Equal(cameras.transform, rig.transform.parent);
@@ -374,5 +378,25 @@ public class DemoTests
         Engine.Key("m");
         Assert.True(Orbit(moonSys).enabled);
         Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void KeyMTogglingBackStopsTurningTheCameraToTheEarth()
+    {
+        Engine.Scene(4, () =>
+        {
+            GameObject earth = Engine.Obj("earth");
+            moonSys = Posed("MoonSystem", null, new Vector3(4, 0, 0));
+            (moonSys.Add<Modified_Orbit>().centerObject, Orbit(moonSys).period) = (earth, 6);
+            CameraMovement2 m2 = (cam = Posed("Main Camera", null, new Vector3(0, 10, -20))).Add<CameraMovement2>();
+            (m2.moon, m2.LookAtMark, m2.LookAtTarget, m2.EndPosition) = (moonSys, earth, earth, new Vector3(0, 2, -6));
+        });
+        Engine.Key("m");
+        Host.Run(3);
+        Assert.True(cam.transform.forward == -P(cam).normalized);
+        Engine.Key("m");
+        cam.transform.rotation = Quaternion.identity;
+        Host.Step();
+        Assert.True(Orbit(moonSys).enabled && cam.transform.rotation == Quaternion.identity);
     }
 }

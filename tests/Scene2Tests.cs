@@ -98,7 +98,7 @@ public class Scene2Tests
             (size.sprite, size.black) = (inset = Engine.Obj("Inset").Add<UISprite>(), Engine.Obj("InsetFrame").Add<UISprite>());
             inset.alpha = 0;
             Scene2CameraAlphaControl atmo = ui2.AtmoCam.gameObject.Add<Scene2CameraAlphaControl>();
-            (atmo.Observer, atmo.Atmo) = (observer.transform, Engine.Obj("Atmosphere"));
+            (atmo.Observer, atmo.Atmo, atmo.customShader) = (observer.transform, Engine.Obj("Atmosphere"), new Shader());
             atmo.Atmo.Add<Skybox>().material = new Material();
 
             f = container.Add<visualNovelFunction_scene_2>();
@@ -147,6 +147,8 @@ public class Scene2Tests
     {
         Scene2();
         Host.Run(1f);
+        // The atmosphere camera keeps the custom shader for every frame.
+        Assert.Same(ui2.AtmoCam.GetComponent<Scene2CameraAlphaControl>().customShader, ui2.AtmoCam.ReplacementShader);
         Input.PressMouse(0, Vector2.zero);
         Host.Step();
         Input.ReleaseMouse(0);

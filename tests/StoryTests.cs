@@ -301,4 +301,36 @@ public class StoryTests
         f.SpeedUp();
         Assert.Equal((3f, 1f), (earthRun.time, moonRun.time));
     }
+
+    [Fact]
+    public void ThePinchAfterAKeyDrivenEarthViewEasesTheCameraBackToTheSolarView()
+    {
+        Scene1();
+        Host.Step();
+        Input.Press("a");
+        f.StartCoroutine(f.goToTheEarthSystemView());
+        Host.Run(5.5f);
+        Input.Release("a");
+        Assert.True(cam.transform.position == new Vector3(20, 2.5f, 0));
+        f.StartCoroutine(f.goToTheSolarSystemView());
+        Input.SetTouches(new Touch { position = new Vector2(100, 100) }, new Touch { position = new Vector2(300, 300), deltaPosition = new Vector2(-200, -200) });
+        Host.Step(10);
+        Input.SetTouches();
+        Assert.True(cam.transform.position == new Vector3(0, 30, -10));
+    }
+
+    [Fact]
+    public void TheRealScaleMoveEndsOnTheViewThenTurnsToTheFinalOne()
+    {
+        Scene1();
+        Host.Step();
+        (scale.sun_Real, scale.earth_Real, scale.moon_Real) = (At("SunReal", Vector3.zero), At("EarthReal", new Vector3(40, 0, 0)), At("MoonReal", new Vector3(41, 0, 0)));
+        (scale.solarView_Real, scale.solarView_Real_After) = (At("RealView", new Vector3(0, 60, -20)), At("AfterView", Vector3.zero));
+        // Euler (18, 90, 0) comes back from the normalised lerp with its x off by a rounding step.
+        scale.solarView_Real.transform.eulerAngles = new Vector3(18, 90, 0);
+        scale.solarView_Real_After.transform.eulerAngles = new Vector3(90, 0, 0);
+        scale.StartCoroutine(scale.goToOrbitScale());
+        Assert.True(Host.RunUntil(() => cam.transform.rotation == scale.solarView_Real_After.transform.rotation, 10));
+        Assert.True(new Vector3(40, 0, 0) == earthSys.transform.position && cam.transform.position == new Vector3(0, 60, -20));
+    }
 }

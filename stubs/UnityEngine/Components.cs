@@ -14,8 +14,9 @@ namespace UnityEngine
         public int cullingMask = -1;
         public Color backgroundColor = Color.black;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
-        /// <summary>Shaders RenderWithShader was given; rendering itself is not stood in for.</summary>
-        [NonSerialized] public readonly List<Shader> RenderedWith = new List<Shader>();
+        /// <summary>The shader SetReplacementShader gave, for every later frame; rendering itself is not
+        /// stood in for.</summary>
+        [NonSerialized] public Shader ReplacementShader;
 
         /// <summary>The first enabled camera tagged "MainCamera".</summary>
         public static Camera main
@@ -78,9 +79,9 @@ namespace UnityEngine
             return new Ray(near, direction);
         }
 
-        public void RenderWithShader(Shader shader, string replacementTag)
+        public void SetReplacementShader(Shader shader, string replacementTag)
         {
-            RenderedWith.Add(shader);
+            ReplacementShader = shader;
         }
     }
 
