@@ -6,6 +6,7 @@ public class CacheLoadTest : MonoBehaviour {
 
 	private int version = 0;
 	private int count = 0;
+	private int loadedCount = 0;
 
 	public TextAsset[] bundle;
 
@@ -66,9 +67,17 @@ public class CacheLoadTest : MonoBehaviour {
 	{
 		AssetBundleCreateRequest bundlerequest = AssetBundle.CreateFromMemory(data);
 		yield return bundlerequest;
-		bundlerequest.assetBundle.Unload(false);
 
-		AsyncOperation async = Application.LoadLevelAsync("MoonPhase_Home");
+		// The last bundle to load requests the scene, once; this object is kept through the scene
+		// change so that each bundle is unloaded only after the scene is loaded.
+		if(++loadedCount == bundle.Length)
+		{
+			DontDestroyOnLoad(gameObject);
+			AsyncOperation async = Application.LoadLevelAsync("MoonPhase_Home");
+		}
+		while(Application.loadedLevelName != "MoonPhase_Home")
+			yield return null;
+		bundlerequest.assetBundle.Unload(false);
 	}
 	
 	IEnumerator LoadBundle() {

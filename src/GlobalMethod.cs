@@ -223,7 +223,7 @@ public class GlobalMethod : MonoBehaviour
     
     /// <summary>
     /// isSave true means a fresh answer that is queued on failure; false means a replay of queued
-    /// data, whose success clears the whole queue.
+    /// data, whose success takes that record out of the queue.
     /// </summary>
     IEnumerator Throwing(string str, bool isSave)
     {
@@ -264,9 +264,14 @@ public class GlobalMethod : MonoBehaviour
         {
             if(PlayerPrefs.HasKey("quizData") && !isSave)
             {
-                // Deletes every queued record after one replay succeeds, even if other replays in
-                // the same batch fail.
-                PlayerPrefs.DeleteKey("quizData");
+                // Takes only this record out of the queue, so replays in the same batch that fail
+                // stay queued; the key goes once the queue is empty.
+                System.Collections.Generic.List<string> queue = new System.Collections.Generic.List<string>(PlayerPrefs.GetString("quizData").Split('~'));
+                queue.Remove(str);
+                if(queue.Count == 0)
+                    PlayerPrefs.DeleteKey("quizData");
+                else
+                    PlayerPrefs.SetString("quizData", string.Join("~", queue.ToArray()));
             }
         }
     }

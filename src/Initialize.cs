@@ -54,6 +54,7 @@ public class Initialize : MonoBehaviour
     /// Starts true so Update does nothing until Start has run init.
     /// </summary>
     bool isFinish = true;
+    bool isPluginStarted = false;
     static Initialize _instance;
     public static Initialize instance
     {
@@ -176,13 +177,17 @@ public class Initialize : MonoBehaviour
     IEnumerator LoadData()
     {
         yield return new WaitForEndOfFrame();
-        plugin.Init(GlobalValue.instance.google_Analytics_Gcm_Project_ID);
-        plugin.SetNativeData(GlobalValue.instance.google_Analytics_API_Key);
-        plugin.StartSession();
+        if(!isPluginStarted)
+        {
+            isPluginStarted = true;
+            plugin.Init(GlobalValue.instance.google_Analytics_Gcm_Project_ID);
+            plugin.SetNativeData(GlobalValue.instance.google_Analytics_API_Key);
+            plugin.StartSession();
+        }
         
         yield return new WaitForSeconds(2f);
         // Tries the known locations in order; if none exists it restarts itself, polling about
-        // every two seconds until the native side writes the file.
+        // every two seconds until the native side writes the file (the plugin is set up once).
         if(System.IO.File.Exists(Application.persistentDataPath + "/deviceData.txt"))
         {
             path = Application.persistentDataPath + "/deviceData.txt";
@@ -532,9 +537,9 @@ public class Initialize : MonoBehaviour
             {
                 quizClientNode[str[i]][j]["question"] = quizServerNode[str[i]][j]["question"];
 
-                // Each question entry holds one answer per field except one, so the count minus
-                // one is the number of answers.
-                for (int k = 0; k < quizServerNode[str[0]][j].Count - 1; k++)
+                // Each question entry holds question, description, scene and its answers, so the
+                // count minus three is the number of answers.
+                for (int k = 0; k < quizServerNode[str[0]][j].Count - 3; k++)
                 {
                     quizClientNode[str[i]][j]["answer" + (k + 1)] = quizServerNode[str[i]][j]["answer" + (k + 1)];
                 }
@@ -599,8 +604,8 @@ public class Initialize : MonoBehaviour
                 isQuizCreateFlag = true;
             }
         }    
-        
-        GetClientVersion(path);
+        else
+            StartCoroutine(GetClientVersion(path));
     }
 
     void OnHttpRequest(int id, WWW www)

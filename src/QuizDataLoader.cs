@@ -260,7 +260,7 @@ public class QuizDataLoader : MonoBehaviour
             {
                 clientNode[Language[i]][j]["question"] = serverNode[Language[i]][j]["question"];
 
-                for (int k = 0; k < serverNode[Language[0]][j].Count - 1; k++)
+                for (int k = 0; k < serverNode[Language[0]][j].Count - 3; k++)
                 {
                     clientNode[Language[i]][j]["answer" + (k + 1)] = serverNode[Language[i]][j]["answer" + (k + 1)];
                 }

@@ -135,6 +135,26 @@ public class LaunchTests
     }
 
     [Fact]
+    public void AReplayThatGetsThroughTakesOnlyItsOwnRecordFromTheQueue()
+    {
+        root = Program.SetUpDevice();
+        PlayerPrefs.SetString("pushID", "p7");
+        Launch();
+        Host.Step();
+        string second = "com.dorlefen.solareclipse`p7`0`2`0`4";
+        PlayerPrefs.SetString("quizData", "com.dorlefen.solareclipse`p7`0`1`1`3.5~" + second);
+        GlobalMethod.instance.Throw(0, 0, "1", "3.5", false);
+        Host.Step(2);
+        Assert.Equal(second, PlayerPrefs.GetString("quizData"));
+        // The other replay fails and stays queued.
+        GlobalValue.instance.dataThrowURL = "http://127.0.0.1:9/useranswer.php";
+        GlobalMethod.instance.Throw(0, 1, "0", "4", false);
+        Host.Step(2);
+        Assert.Equal(second, PlayerPrefs.GetString("quizData"));
+        server.Dispose();
+    }
+
+    [Fact]
     public void PluginCallsReachTheJavaClassAndAndroidOnlyOnesAreSkippedElsewhere()
     {
         Host.Reset();
