@@ -79,8 +79,10 @@ public class scene5Control : MonoBehaviour
         // state = 0 으로 바꾸기 
         panel.SetActive(true);
         tutorial_state = 0;
-        // PlayPause toggles rather than sets, so this pauses only if the scene was playing;
-        // calling it while paused resumes play.
+        // PlayPause toggles rather than sets; a scene the user paused is set playing first, icon
+        // and all, so this pauses it and the tutorial's end resumes it.
+        if (!isPlay)
+            onClickBtn();
         PlayPause();
 
         Tutorial_Func();

@@ -334,7 +334,7 @@ public class SelectLabelControl : MonoBehaviour
 
     /// <summary>
     /// Builds the pool: the template plus 65 clones named 01 to 65, each given its list index.
-    /// Delete removes the clones but keeps the template.
+    /// Delete removes the clones but keeps the template object, and empties the list for Create.
     /// </summary>
     public void Create()
     {
@@ -365,6 +365,7 @@ public class SelectLabelControl : MonoBehaviour
         {
             DestroyImmediate(labels[i].gameObject);
         }
+        labels.Clear();
     }
 	
 	public void Setting () 

@@ -220,11 +220,19 @@ public class SkyWindowPanelControl : MonoBehaviour {
         }
     }
 	
+    void OnEnable()
+    {
+        // A size animation cut off when the window was hidden runs again to its end.
+        if (nowZooming)
+            StartCoroutine("sizeControl");
+    }
+
     public void onoff()
     {
         EarthCamOn = !EarthCamOn;
         print("onoff : "+ EarthCamOn);
-        // Deactivating this object also stops any coroutine it is running.
+        // Deactivating this object also stops any coroutine it is running; OnEnable restarts a
+        // cut-off size animation.
         this.gameObject.SetActive(EarthCamOn);        
     }
 

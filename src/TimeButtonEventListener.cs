@@ -124,14 +124,12 @@ public class TimeButtonEventListener : MonoBehaviour {
     public void OnClickUpBtn()
     {
         // Compare returns 1 only when jumpTime is already past upperBound. In that case it is
-        // clamped and this press is used up.
+        // clamped, shown, and this press is used up.
         if (DateTime.Compare(jumpTime, upperBound) == 1)
         {
             jumpTime = upperBound;
-            return;
         }
-
-        if (selected_time == DateType.YEAR)
+        else if (selected_time == DateType.YEAR)
         {
             // AddYears and AddMonths clamp the day to the length of the target month, for example
             // Jan 31 plus one month gives Feb 28 or 29.
@@ -152,15 +150,13 @@ public class TimeButtonEventListener : MonoBehaviour {
     //단축 점프버튼 하 down 버튼
     public void OnClickDownBtn()
     {
-        // This mirrors the up button. A date already before lowerBound is clamped, and the step is
-        // skipped.
+        // This mirrors the up button. A date already before lowerBound is clamped and shown, and
+        // the step is skipped.
         if (DateTime.Compare(jumpTime, lowerBound) == -1)
         {
             jumpTime = lowerBound;
-            return;
         }
-
-        if (selected_time == DateType.YEAR)
+        else if (selected_time == DateType.YEAR)
         {
             jumpTime = jumpTime.AddYears(-1);
         }

@@ -147,8 +147,8 @@ public class move : MonoBehaviour {
 		}
 
 
-		// Keeps tick in 0..499 by carrying whole steps into count, which can go negative when
-		// playing backwards.
+		// Keeps tick in 0..499 by carrying whole steps into count; a count below 0 from playing
+		// backwards is taken into the table before at the end of the step.
 		if(tick > maxTick){
 			tick -= 500;
 			count++;
@@ -207,10 +207,24 @@ public class move : MonoBehaviour {
 			count++;
 		}
 
-		// Past the last row index 87659 the next decade table starts at row 0.
+		// Past the last row index 87659 the next decade table starts at row 0, and before row 0 the
+		// one before goes on from its last row; at the ends of the last and first tables it holds.
 		if (count > 87659) {
-			DecadeCount++;
-			count = 0;
+			if (DecadeCount < c.EarthPosiMainData.Count - 1) {
+				DecadeCount++;
+				count = 0;
+			} else {
+				count = 87659;
+				tick = maxTick;
+			}
+		} else if (count < 0) {
+			if (DecadeCount > 0) {
+				DecadeCount--;
+				count = 87659;
+			} else {
+				count = 0;
+				tick = 0;
+			}
 		}
 
 

@@ -260,6 +260,22 @@ public class LocationTests
     }
 
     [Fact]
+    public void AResizeCutOffByHidingTheSkyWindowEndsWhenItIsShownAgain()
+    {
+        s = Scene5.Build(false);
+        Host.Step();
+        s.sky.sizeCon();
+        Host.Run(0.2f);
+        s.sky.unactiveButton();
+        s.sky.activeButton();
+        Host.Run(2f);
+        Assert.InRange(s.earthCam.rect.width, 0.49f, 0.5f);
+        s.sky.sizeCon();
+        Host.Run(2f);
+        Assert.InRange(s.earthCam.rect.width, 0.25f, 0.26f);
+    }
+
+    [Fact]
     public void TheTutorialOpensOnceStepsInOrderAndHandsTheControlsBack()
     {
         s = Scene5.Build(true);

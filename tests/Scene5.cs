@@ -44,8 +44,9 @@ class Scene5
     /// dates, all of type T. Unless tutorialOn, the tutorial is switched off in the options.</summary>
     public static Scene5 Build(bool tutorialOn, params int[] eclipses)
     {
-        earthTable = earthTable ?? Table(false, 87660);
-        moonTable = moonTable ?? Table(true, 87660);
+        // 20 years of rows and the closing row, as each table holds.
+        earthTable = earthTable ?? Table(false, 87661);
+        moonTable = moonTable ?? Table(true, 87661);
         Host.Reset();
         PlayerPrefs.SetInt("tutorial", tutorialOn ? 0 : 1);
         move.DecadeCount = move.count = move.tick = 0;

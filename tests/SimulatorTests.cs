@@ -86,6 +86,23 @@ public class SimulatorTests
         Assert.Equal((row, tick), (move.count, move.tick));
     }
 
+    [Theory]
+    [InlineData(0, 87658, 1f, 1, 1, 0)]
+    [InlineData(1, 1, -1f, 0, 87658, 0)]
+    [InlineData(3, 87658, 1f, 3, 87659, 499)]
+    [InlineData(0, 0, -0.5f, 0, 0, 0)]
+    public void PlayingPastATableGoesOnInTheNextAndHoldsAtTheEndsOfTheData(int decade, int row, float scale, int toDecade, int toRow, int toTick)
+    {
+        Scene5 s = Scene5.Build(false);
+        Time.fixedDeltaTime = Host.FrameTime;
+        Host.Step();
+        (move.DecadeCount, move.count, move.tick) = (decade, row, 0);
+        TimeControl.timeScale = scale;
+        Host.Step(3);
+        Assert.Equal((toDecade, toRow, toTick), (move.DecadeCount, move.count, move.tick));
+        Assert.Empty(Host.Errors);
+    }
+
     [Fact]
     public void ChoosingADateAndConfirmingLandsThreeDaysEarlyWithEverythingSet()
     {
