@@ -158,7 +158,7 @@ public class OrbitFor1 : MonoBehaviour
             {
                 while (true)
                 {
-                    if (pi <= 6.2831855f)
+                    if (pi <= 2 * Mathf.PI)
                     {
                         pi += 0.02f / (period / 6f) * time;                                           //각도(사이각)계산
                         cos_pi = Mathf.Cos(pi);                                                     //각도(사이각)의 코사인 값 계산

@@ -129,7 +129,7 @@ public class QuizDataLoader : MonoBehaviour
 			else
 			{
 				// Subscribed each time a request is sent; a second subscription would parse twice.
-				helper.OnHttpRequest += new WWWHelper.HttpRequestDelegate(OnHttpRequest);
+				helper.OnHttpRequest += OnHttpRequest;
             	helper.get( 0, GlobalMethod.instance.ReturnQuizURL() );
 			}
 		}

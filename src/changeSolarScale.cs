@@ -129,8 +129,7 @@ public class changeSolarScale : MonoBehaviour {
             // With the fourth power the camera barely moves at first and then speeds up; Slerp
             // clamps once t passes 1 and snaps to the target.
             movingCameraTransform.position = Vector3.Slerp (movingCameraTransform.position, targetTransform.position, t*t*t*t );
-             Quaternion temp = Quaternion.Lerp(movingCameraTransform.rotation, targetTransform.rotation,t * t * t * t);
-            movingCameraTransform.rotation = temp;
+            movingCameraTransform.rotation = Quaternion.Lerp(movingCameraTransform.rotation, targetTransform.rotation,t * t * t * t);
 
 
             // Quaternion == compares within a small tolerance, so the loop ends once rotation and

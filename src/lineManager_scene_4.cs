@@ -524,9 +524,6 @@ public class lineManager_scene_4 : MonoBehaviour
 
 		targetVector -= originTransform.position;
 
-		Vector3 result = new Vector3 (cos * targetVector.x - sin * targetVector.y, sin * targetVector.x + cos * targetVector.y, 0);
-		targetVector = result;
-
-		return targetVector;
+		return new Vector3 (cos * targetVector.x - sin * targetVector.y, sin * targetVector.x + cos * targetVector.y, 0);
 	}
 }

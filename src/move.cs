@@ -249,7 +249,7 @@ public class move : MonoBehaviour {
 
 
 
-		EarthRotateAlpha = Mathf.Acos (C) * 180f / (float)Mathf.PI;
+		EarthRotateAlpha = Mathf.Acos (C) * 180f / Mathf.PI;
 		if (earthPosi.z < 0f) {
 			EarthRotateAlpha = -EarthRotateAlpha;
 		}
