@@ -33,7 +33,7 @@ public class CalanderLabelControl : MonoBehaviour {
 	public void JumpDate()
 	{
 		// Jumps are ignored while the tutorial is running.
-		if (scene5Control.intance.isTutorialActive) {
+		if (scene5Control.instance.isTutorialActive) {
 			return;
 		}
 		listener.jumpTime = displayText;

@@ -5,7 +5,7 @@ public class CheckAnswerScript : MonoBehaviour
 	public void OnClick()
 	{
 		// The answer number is the last digit of the button name.
-		int a = int.Parse(this.gameObject.name.Substring(this.gameObject.name.Length - 1, 1));
-		QuizManager.instance.OnClickAnswerButton ( a );
+		int clickNum = int.Parse(this.gameObject.name.Substring(this.gameObject.name.Length - 1, 1));
+		QuizManager.instance.OnClickAnswerButton ( clickNum );
 	}
 }

@@ -5,15 +5,15 @@ public class FromCreditToHome : MonoBehaviour
 	/// <summary>
 	/// Ignores further taps once the scene change has started.
 	/// </summary>
-	private bool b;
+	private bool isMoving;
 	
 	public void OnClickEventListener()
 	{
-		if ( b )
+		if ( isMoving )
 		{
 			return;	
 		}
-		b = true;
+		isMoving = true;
 		
 		GlobalMethod.instance.MoveScene ( "main" );
 	}

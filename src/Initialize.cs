@@ -616,11 +616,11 @@ public class Initialize : MonoBehaviour
         }
         else
         {
-            SimpleJSON.JSONNode a = SimpleJSON.JSONNode.Parse(www.text);
+            SimpleJSON.JSONNode node = SimpleJSON.JSONNode.Parse(www.text);
 
             if (id == 1)
             {
-                quizServerNode = a;
+                quizServerNode = node;
                 quizServerVersion = quizServerNode["version"].AsInt;
 
                 if (quizServerVersion > quizClientVersion)
@@ -630,7 +630,7 @@ public class Initialize : MonoBehaviour
             }
             else if (id == 2)
             {
-                creditServerNode = a;
+                creditServerNode = node;
                 creditServerVersion = creditServerNode["version"].AsInt;
                 
                 if (creditServerVersion > creditClientVersion)

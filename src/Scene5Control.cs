@@ -3,10 +3,10 @@ using System.Collections;
 
 public class scene5Control : MonoBehaviour
 {
-	private static scene5Control _instace;
-	public static scene5Control intance {
-		get { return _instace; }
-		set { _instace = value; }
+	private static scene5Control _instance;
+	public static scene5Control instance {
+		get { return _instance; }
+		set { _instance = value; }
 	}
 	
 	public bool isTutorialActive = false;
@@ -42,7 +42,7 @@ public class scene5Control : MonoBehaviour
     /// </summary>
     IEnumerator Start ()
     {
-        _instace = this;
+        _instance = this;
         
         yield return new WaitForEndOfFrame();
         

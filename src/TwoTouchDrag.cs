@@ -9,11 +9,11 @@ public class TwoTouchDrag : MonoBehaviour
     public visualNovelFunction_scene_1 scene;
 
     public GameObject go; // 객체를 받아옴
-    private bool b = true;
+    private bool isHandled = true;
     private bool isEarth = true;
     public void Reset()
     {
-        b = false;
+        isHandled = false;
     }
 
     public void SwitchOn()
@@ -23,12 +23,12 @@ public class TwoTouchDrag : MonoBehaviour
 
     void Update()
     {
-        if (b)
+        if (isHandled)
             return;
 
         if (Input.touchCount > 1)
         {
-            b = true;
+            isHandled = true;
 
             // isEarth starts true and only SwitchOn clears it, so the first gesture enlarges to
             // the earth system and a later gesture after SwitchOn reduces back.

@@ -204,10 +204,10 @@ public class ViewChange : MonoBehaviour {
 	}
 
 	void cameraLayerToggle(string layerName) {
-		Camera moon_ViewCamera = gameObject.GetComponent<Camera>();
+		Camera viewCamera = gameObject.GetComponent<Camera>();
 		// XOR flips the layer bit, so every toggle must be paired with a second one; the enter and
 		// leave branches each toggle the same three layers once.
-		moon_ViewCamera.cullingMask ^= 1 << LayerMask.NameToLayer(layerName);
+		viewCamera.cullingMask ^= 1 << LayerMask.NameToLayer(layerName);
 	}
 
 	IEnumerator defaultViewCamera_Emerge(bool isEmerged) {

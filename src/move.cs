@@ -234,12 +234,12 @@ public class move : MonoBehaviour {
 	private float EarthRotateAlpha; //α
 	private bool EarthRotateCalcFlag;
 	public bool isPlay = true;
-	void setRotateAlpha(int counttt){
+	void setRotateAlpha(int noonCount){
 
-		// Needs rows counttt and counttt+1, so counttt must stay below the table length minus one,
-		// like count in FixedUpdate.
-		Vector3 earthPosi = (c.EarthPosiMainData [DecadeCount] [counttt] * (maxTick - tick) +
-			c.EarthPosiMainData [DecadeCount] [counttt + 1] * (1 + tick)) * 0.05f * 0.002f; 
+		// Needs rows noonCount and noonCount+1, so noonCount must stay below the table length
+		// minus one, like count in FixedUpdate.
+		Vector3 earthPosi = (c.EarthPosiMainData [DecadeCount] [noonCount] * (maxTick - tick) +
+			c.EarthPosiMainData [DecadeCount] [noonCount + 1] * (1 + tick)) * 0.05f * 0.002f; 
 		float A = -earthPosi.x / earthPosi.magnitude; // A
 		float B = Mathf.Sqrt(1- A * A);// B
 		// Only the sign of earthPosi.z sets the turn direction below, because Acos alone returns 0
