@@ -6,10 +6,10 @@ using UnityEngine;
 using Vectrosity;
 using Xunit;
 
-// J19 scene 6 demonstrations, J12 scene 4 shadow lines, J20 camera views.
+// Scene 6 demonstrations, scene 4 shadow lines, camera views.
 public class DemoTests
 {
-    GameObject solar, earthSys, moonSys, cam, moonCam, clock, trail, zzz;
+    GameObject solar, earthSys, moonSys, cam, moonCam, clock, trail, blinkImage;
     DrawManager data;
 
     static List<Vector3> Table(float radius, int period)
@@ -48,7 +48,7 @@ public class DemoTests
             cone.Add<ConeControl>().target = earthSys.transform;
             MoonConeControl mc = Engine.Obj("MoonCone").Add<MoonConeControl>();
             (mc.earthCone, mc.moon, mc.earth) = (cone.transform, moonSys.transform, earthSys.transform);
-            (zzz = Engine.Obj("imagezzz")).Add<UI2DSprite>().enabled = false;
+            (blinkImage = Engine.Obj("imagezzz")).Add<UI2DSprite>().enabled = false;
             (clock = Engine.Obj("TimeManager")).Add<TimeControl>();
             clock.Add<TimeText>().dateLabel = Engine.Obj("date").Add<UILabel>();
             (trail = Engine.Obj("MoonTrail")).SetActive(false);
@@ -133,7 +133,7 @@ public class DemoTests
         Engine.Key("8");
         Engine.Key("6");
         Assert.Null(GameObject.Find("Cone") ?? GameObject.Find("MoonCone"));
-        Assert.True(Host.RunUntil(() => zzz.GetComponent<UI2DSprite>().enabled, 15));
+        Assert.True(Host.RunUntil(() => blinkImage.GetComponent<UI2DSprite>().enabled, 15));
         Assert.Equal(data.EarthPosiData3[51864] * 0.05f, P(earthSys));
         Assert.Equal(P(earthSys) + data.MoonPosiData3[51864] * 0.17f, P(moonSys));
         Assert.Equal(earthSys.transform, cam.transform.parent);
@@ -176,7 +176,7 @@ public class DemoTests
     }
 
     GameObject sun, moon, earth, person, lines, button;
-    UIScrollBar bar, barH;
+    UIScrollBar barV, barH;
 
     static GameObject Body(string name, float x, float scale, string layer)
     {
@@ -207,7 +207,7 @@ public class DemoTests
             (m.sun, m.moon, m.earth, m.person) = (sun, moon, earth, person);
             moveManager mm = Engine.Obj("moveManager").Add<moveManager>();
             (mm.moon, mm.earth, mm.person, mm.girl) = (moon, earth, person, Engine.Obj("girl", person));
-            mm.scrollVertical = bar = Bar("vertical");
+            mm.scrollVertical = barV = Bar("vertical");
             mm.scrollHorizontal = barH = Bar("horizontal");
             button = Engine.Obj("button");
             foreach (string message in messages)
@@ -250,7 +250,7 @@ public class DemoTests
 
         Vector3 umbraStart = Line().points3[0];
         barH.value = 1;
-        bar.value = 0.5f;
+        barV.value = 0.5f;
         Host.Step();
         Assert.NotEqual(umbraStart, Line().points3[0]);
         Assert.True(P(person) == Line("_person").points3[0]);
@@ -263,7 +263,7 @@ public class DemoTests
     public void ScrollBarsMoveTheObserverAroundTheEarthAndTheMoonAlongX(float vertical, float horizontal, float x, float y, float moonX)
     {
         Scene4();
-        bar.value = vertical;
+        barV.value = vertical;
         barH.value = horizontal;
         Host.Step();
         Assert.True(new Vector3(x, y, 0) == P(person));
@@ -278,7 +278,7 @@ public class DemoTests
     public void VerticalBarSnapsToTheMiddleAndTheFillFollows(bool vertical, float value, float snapped, int size)
     {
         Scene4();
-        UIScrollBar b = vertical ? bar : barH;
+        UIScrollBar b = vertical ? barV : barH;
         b.value = value;
         scrollBarSpriteMarker marker = b.GetComponent<scrollBarSpriteMarker>();
         (vertical ? (Action)marker.spriteMarkingVertical : marker.spriteMarkingHorizontal)();

@@ -4,7 +4,7 @@ using Server;
 using UnityEngine;
 using Xunit;
 
-// J1 launch and content sync, J2 answer reporting, J25 the ad and push plugin.
+// Launch and content sync, answer reporting, the ad and push plugin.
 public class LaunchTests
 {
     string root;

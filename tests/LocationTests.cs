@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J16 the observer's location, J17 the sky window and stars, J18 the scene 5 tutorial.
+// The observer's location, the sky window and stars, the scene 5 tutorial.
 public class LocationTests
 {
     const string Cities = "no,nation,nationKo,continent,city,cityKo,a,b,lat,lng\n"

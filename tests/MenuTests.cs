@@ -5,7 +5,7 @@ using Server;
 using UnityEngine;
 using Xunit;
 
-// J3 main menu and back key, J4 option toggles, J7 credits, J8 navigation in scenes, J9 notice board.
+// Main menu and back key, option toggles, credits, navigation in scenes, notice board.
 public class MenuTests
 {
     static readonly string[] Keys = { "sound", "effect", "quiz", "tutorial" };
@@ -37,7 +37,7 @@ public class MenuTests
         Engine.Tap(m.gameObject);
     }
 
-    void Main()
+    void MainMenu()
     {
         GameObject ui = Engine.Obj("UI Root");
         main = ui.Add<MainSceneControl>();
@@ -49,7 +49,7 @@ public class MenuTests
     [Fact]
     public void MainMenuPopupsOpenAndCloseByButtonAndBackKeyAndButtonsMoveOrQuit()
     {
-        Engine.Scene(1, Main);
+        Engine.Scene(1, MainMenu);
         Press(main, "OpenOptionPopup");
         Assert.Equal(1f, main.popup.alpha);
         Press(main, "CloseOptionPopoup");
@@ -67,7 +67,7 @@ public class MenuTests
         Press(main, "MoveCredit");
         Assert.Equal("credit", Application.loadedLevelName);
 
-        Engine.Scene(1, Main);
+        Engine.Scene(1, MainMenu);
         Press(main, "StartScene");
         Assert.Equal("Scene1", Application.loadedLevelName);
     }
@@ -88,7 +88,7 @@ public class MenuTests
         {
             if (level == 1)
             {
-                Main();
+                MainMenu();
                 return;
             }
             GameObject ui = Engine.Obj("UI Root");
@@ -114,11 +114,11 @@ public class MenuTests
 
     void Options()
     {
-        GameObject g = Engine.Obj("BGM");
-        music = g.Add<AudioSource>();
-        BGMControl b = g.Add<BGMControl>();
-        b.muteClip = mute;
-        b.bgmClip = bgm;
+        GameObject bgmObj = Engine.Obj("BGM");
+        music = bgmObj.Add<AudioSource>();
+        BGMControl bgmControl = bgmObj.Add<BGMControl>();
+        bgmControl.muteClip = mute;
+        bgmControl.bgmClip = bgm;
         GameObject fx = Engine.Obj("Effects");
         fx.Add<EffectSoundControl>();
         effect = Engine.Obj("button", fx).Add<UIPlaySound>();

@@ -6,10 +6,10 @@ using Server;
 using UnityEngine;
 using Xunit;
 
-// J5 the quiz, J6 results and explanations.
+// The quiz, results and explanations.
 public class QuizTests
 {
-    const string Name = "com_dorlefen_solareclipse_question.json";
+    const string QuizFile = "com_dorlefen_solareclipse_question.json";
     static readonly string[] Langs = { "en", "kr", "jp", "cn" };
     string root;
     StubServer server;
@@ -46,9 +46,9 @@ public class QuizTests
         root = Program.SetUpDevice();
         string data = Directory.CreateDirectory(Path.Combine(root, "server")).FullName;
         if (cached != null)
-            File.WriteAllText(Directory.CreateDirectory(Path.Combine(root, cached, Program.AppFolder)).FullName + "/" + Name, Quiz(2, "local", 4, 3));
+            File.WriteAllText(Directory.CreateDirectory(Path.Combine(root, cached, Program.AppFolder)).FullName + "/" + QuizFile, Quiz(2, "local", 4, 3));
         if (serverVersion > 0)
-            File.WriteAllText(Path.Combine(data, Name), Quiz(serverVersion, "server", 4, 3));
+            File.WriteAllText(Path.Combine(data, QuizFile), Quiz(serverVersion, "server", 4, 3));
         server = new StubServer(data);
         server.Start();
         if (!online)
@@ -86,9 +86,9 @@ public class QuizTests
             value.dataThrowURL = server.Url + "useranswer.php";
             gm.Add<GlobalMethod>();
         }
-        GameObject q = Engine.Obj("QuizManager");
-        qm = q.Add<QuizManager>();
-        q.Add<AnswerTimer>();
+        GameObject quizObj = Engine.Obj("QuizManager");
+        qm = quizObj.Add<QuizManager>();
+        quizObj.Add<AnswerTimer>();
         qm.board = Panel("QuizBoard");
         qm.loading = Engine.Obj("Loading");
         qm.loading.Add<LoadingControl>();
@@ -248,7 +248,7 @@ public class QuizTests
         Assert.Equal("en q0 " + from, qm.QuestionLabel.text);
         if (from == "server")
         {
-            SimpleJSON.JSONNode saved = SimpleJSON.JSONNode.Parse(File.ReadAllText(Path.Combine(root, cached ?? "sdcard", Program.AppFolder, Name)));
+            SimpleJSON.JSONNode saved = SimpleJSON.JSONNode.Parse(File.ReadAllText(Path.Combine(root, cached ?? "sdcard", Program.AppFolder, QuizFile)));
             Assert.Equal("3 jp q1 server", saved["version"].AsInt + " " + (string)saved["jp"][1]["question"]);
         }
         server.Dispose();
@@ -261,7 +261,7 @@ public class QuizTests
         Host.Start(Program.BuildList, (l, n) => { if (l == 0) Program.BuildFirstScene(root, server.Url); if (l == 8) BuildQuiz(false); });
         Assert.True(Host.RunUntil(() => Application.loadedLevel == 1, 10f));
         server.Dispose();
-        File.WriteAllText(Path.Combine(root, "sdcard", Program.AppFolder, Name), Quiz(9, "file", 4, 3));
+        File.WriteAllText(Path.Combine(root, "sdcard", Program.AppFolder, QuizFile), Quiz(9, "file", 4, 3));
         Application.LoadLevel("quiz");
         Host.Step();
         Assert.True(Host.RunUntil(() => loader.isLoading, 5f));

@@ -1,11 +1,11 @@
 using UnityEngine;
 using Xunit;
 
-// J11 the scene 2 story: light, shadows and the observer.
+// The scene 2 story: light, shadows and the observer.
 public class Scene2Tests
 {
-    visualNovelFunction_scene_2 f;
-    UIFunctions_scene2 ui2;
+    visualNovelFunction_scene_2 story;
+    UIFunctions_scene2 uiFunctions;
     visualNovelUI_Ver2 ui;
     GameObject content, observer, man, lightOff, lightOn;
     Camera mainCam;
@@ -58,60 +58,60 @@ public class Scene2Tests
             mainCam = Engine.Obj("Main Camera").Add<Camera>();
             mainCam.tag = "MainCamera";
 
-            ui2 = container.Add<UIFunctions_scene2>();
-            ui2.visualNovelUI = ui;
-            ui2.ObjectForMoonRotation = Engine.Obj("MoonRotation");
-            ui2.ObjectForMoonRotation.Add<LookAt>().Target = earthSystem.transform;
-            ui2.SolarSystem_Toy = Engine.Obj("ToySystem");
-            moon_Touch_Moving touch = ui2.SolarSystem_Toy.Add<moon_Touch_Moving>();
+            uiFunctions = container.Add<UIFunctions_scene2>();
+            uiFunctions.visualNovelUI = ui;
+            uiFunctions.ObjectForMoonRotation = Engine.Obj("MoonRotation");
+            uiFunctions.ObjectForMoonRotation.Add<LookAt>().Target = earthSystem.transform;
+            uiFunctions.SolarSystem_Toy = Engine.Obj("ToySystem");
+            moon_Touch_Moving touch = uiFunctions.SolarSystem_Toy.Add<moon_Touch_Moving>();
             (touch.Observer, touch.enabled) = (observer, false);
-            ui2.Main_Light = Engine.Obj("Light");
-            ui2.Observer = observer;
-            ui2.Tutorial = Engine.Obj("Tutorial");
-            ui2.Tutorial.SetActive(false);
-            (ui2.lightButton_Off, ui2.lightButton_On) = (lightOff = Engine.Obj("LightOff"), lightOn = Engine.Obj("LightOn"));
+            uiFunctions.Main_Light = Engine.Obj("Light");
+            uiFunctions.Observer = observer;
+            uiFunctions.Tutorial = Engine.Obj("Tutorial");
+            uiFunctions.Tutorial.SetActive(false);
+            (uiFunctions.lightButton_Off, uiFunctions.lightButton_On) = (lightOff = Engine.Obj("LightOff"), lightOn = Engine.Obj("LightOn"));
             foreach (GameObject button in new[] { lightOff, lightOn })
             {
                 button.SetActive(false);
                 UIButtonMessage m = button.Add<UIButtonMessage>();
                 (m.target, m.functionName) = (container, "SceneStateMachine");
             }
-            (ui2.sunMat, ui2.earthMat, ui2.moonMat, ui2.diffuse) = (new Material(), new Material(), new Material(), new Material());
-            ui2.SunMaterial = Engine.Obj("Sun");
-            ui2.Earth = Engine.Obj("Earth");
-            ui2.Moon = Engine.Obj("Moon");
-            ui2.SunMaterial.Add<MeshRenderer>().material = ui2.sunMat;
-            (earth = ui2.Earth.Add<MeshRenderer>()).material = ui2.earthMat;
-            ui2.Moon.Add<MeshRenderer>().material = ui2.moonMat;
+            (uiFunctions.sunMat, uiFunctions.earthMat, uiFunctions.moonMat, uiFunctions.diffuse) = (new Material(), new Material(), new Material(), new Material());
+            uiFunctions.SunMaterial = Engine.Obj("Sun");
+            uiFunctions.Earth = Engine.Obj("Earth");
+            uiFunctions.Moon = Engine.Obj("Moon");
+            uiFunctions.SunMaterial.Add<MeshRenderer>().material = uiFunctions.sunMat;
+            (earth = uiFunctions.Earth.Add<MeshRenderer>()).material = uiFunctions.earthMat;
+            uiFunctions.Moon.Add<MeshRenderer>().material = uiFunctions.moonMat;
             foreach (string name in new[] { "Flare1", "Flare2", "Flare3", "ShadowEarth", "ShadowMoon", "BlockEarth", "BlockSun", "BlockMoon", "PlanetCamera" })
                 Engine.Obj(name).SetActive(name.StartsWith("Flare") || name.StartsWith("Block"));
-            (ui2.flare1, ui2.flare2, ui2.flare3) = (GameObject.Find("Flare1"), GameObject.Find("Flare2"), GameObject.Find("Flare3"));
-            (ui2.blocker_earth, ui2.blocker_sun, ui2.blocker_moon) = (GameObject.Find("BlockEarth"), GameObject.Find("BlockSun"), GameObject.Find("BlockMoon"));
-            ui2.Shadow_Earth = ui2.Shadow_Moon = ui2.planetLookingCamera = Engine.Obj("Shadows");
-            ui2.TutorialBtn = Engine.Obj("TutorialButton").Add<UISprite>();
-            ui2.TutorialBtn.gameObject.Add<BoxCollider>().enabled = false;
-            ui2.ObservCam = Engine.Obj("ObservCam").Add<Camera>();
-            ui2.AtmoCam = Engine.Obj("AtmoCam").Add<Camera>();
-            ui2.ObservCam.enabled = ui2.AtmoCam.enabled = false;
-            CameraViewSizeControl size = ui2.AtmoCam.gameObject.Add<CameraViewSizeControl>();
-            (size.root, size.cam) = (Engine.Obj("Root").Add<UIRoot>(), ui2.AtmoCam);
+            (uiFunctions.flare1, uiFunctions.flare2, uiFunctions.flare3) = (GameObject.Find("Flare1"), GameObject.Find("Flare2"), GameObject.Find("Flare3"));
+            (uiFunctions.blocker_earth, uiFunctions.blocker_sun, uiFunctions.blocker_moon) = (GameObject.Find("BlockEarth"), GameObject.Find("BlockSun"), GameObject.Find("BlockMoon"));
+            uiFunctions.Shadow_Earth = uiFunctions.Shadow_Moon = uiFunctions.planetLookingCamera = Engine.Obj("Shadows");
+            uiFunctions.TutorialBtn = Engine.Obj("TutorialButton").Add<UISprite>();
+            uiFunctions.TutorialBtn.gameObject.Add<BoxCollider>().enabled = false;
+            uiFunctions.ObservCam = Engine.Obj("ObservCam").Add<Camera>();
+            uiFunctions.AtmoCam = Engine.Obj("AtmoCam").Add<Camera>();
+            uiFunctions.ObservCam.enabled = uiFunctions.AtmoCam.enabled = false;
+            CameraViewSizeControl size = uiFunctions.AtmoCam.gameObject.Add<CameraViewSizeControl>();
+            (size.root, size.cam) = (Engine.Obj("Root").Add<UIRoot>(), uiFunctions.AtmoCam);
             (size.sprite, size.black) = (inset = Engine.Obj("Inset").Add<UISprite>(), Engine.Obj("InsetFrame").Add<UISprite>());
             inset.alpha = 0;
-            Scene2CameraAlphaControl atmo = ui2.AtmoCam.gameObject.Add<Scene2CameraAlphaControl>();
+            Scene2CameraAlphaControl atmo = uiFunctions.AtmoCam.gameObject.Add<Scene2CameraAlphaControl>();
             (atmo.Observer, atmo.Atmo, atmo.customShader) = (observer.transform, Engine.Obj("Atmosphere"), new Shader());
             atmo.Atmo.Add<Skybox>().material = new Material();
 
-            f = container.Add<visualNovelFunction_scene_2>();
-            (f.visualNovelUI, f.UIFunctions_scene3, f.contentCollider) = (ui, ui2, ui.contentCollider);
-            f.colliderBlocker = Engine.Obj("Blocker").Add<BoxCollider>();
-            f.mainCam = mainCam.transform;
-            f.initialScript = Tween("Initial").gameObject;
-            f.novelScript = Tween("Novel").gameObject;
-            (f.finalScript, f.subPanel) = (Engine.Obj("Final").Add<UIPanel>(), Engine.Obj("Sub").Add<UIPanel>());
-            (f.ta1, f.ta2, f.ta3, f.ta4, f.tutorial2) = (Tween("Ta1"), Tween("Ta2"), Tween("Ta3"), Tween("Ta4"), Tween("TouchIcon"));
+            story = container.Add<visualNovelFunction_scene_2>();
+            (story.visualNovelUI, story.UIFunctions_scene3, story.contentCollider) = (ui, uiFunctions, ui.contentCollider);
+            story.colliderBlocker = Engine.Obj("Blocker").Add<BoxCollider>();
+            story.mainCam = mainCam.transform;
+            story.initialScript = Tween("Initial").gameObject;
+            story.novelScript = Tween("Novel").gameObject;
+            (story.finalScript, story.subPanel) = (Engine.Obj("Final").Add<UIPanel>(), Engine.Obj("Sub").Add<UIPanel>());
+            (story.ta1, story.ta2, story.ta3, story.ta4, story.tutorial2) = (Tween("Ta1"), Tween("Ta2"), Tween("Ta3"), Tween("Ta4"), Tween("TouchIcon"));
             UILabel intro = Engine.Obj("Intro").Add<UILabel>();
             intro.text = "Look up";
-            intro.gameObject.Add<TypewriterEffect>().onFinished.Add(new EventDelegate(f, "FinishInitialLabel"));
+            intro.gameObject.Add<TypewriterEffect>().onFinished.Add(new EventDelegate(story, "FinishInitialLabel"));
         });
     }
 
@@ -148,7 +148,7 @@ public class Scene2Tests
         Scene2();
         Host.Run(1f);
         // The atmosphere camera keeps the custom shader for every frame.
-        Assert.Same(ui2.AtmoCam.GetComponent<Scene2CameraAlphaControl>().customShader, ui2.AtmoCam.ReplacementShader);
+        Assert.Same(uiFunctions.AtmoCam.GetComponent<Scene2CameraAlphaControl>().customShader, uiFunctions.AtmoCam.ReplacementShader);
         Input.PressMouse(0, Vector2.zero);
         Host.Step();
         Input.ReleaseMouse(0);
@@ -159,20 +159,20 @@ public class Scene2Tests
 
         Engine.Tap(lightOff);
         Assert.True(At(2) && !lightOff.activeSelf);
-        Assert.Same(ui2.diffuse, earth.material);
-        Assert.False(ui2.flare1.activeSelf);
+        Assert.Same(uiFunctions.diffuse, earth.material);
+        Assert.False(uiFunctions.flare1.activeSelf);
         Host.Run(3f);
         Engine.Tap(lightOn);
         Assert.True(At(3));
-        Assert.Same(ui2.earthMat, earth.material);
-        Assert.True(observer.activeSelf && ui2.flare1.activeSelf && ui2.Shadow_Earth.activeSelf && ui2.AtmoCam.enabled);
-        Assert.False(ui2.blocker_moon.activeSelf);
+        Assert.Same(uiFunctions.earthMat, earth.material);
+        Assert.True(observer.activeSelf && uiFunctions.flare1.activeSelf && uiFunctions.Shadow_Earth.activeSelf && uiFunctions.AtmoCam.enabled);
+        Assert.False(uiFunctions.blocker_moon.activeSelf);
         Host.Run(2f);
         Assert.InRange(inset.alpha, 0.99f, 1.02f);
 
-        Assert.Equal(("ShowTutorial", ui2.gameObject), (content.GetComponent<UIButtonMessage>().functionName, content.GetComponent<UIButtonMessage>().target));
+        Assert.Equal(("ShowTutorial", uiFunctions.gameObject), (content.GetComponent<UIButtonMessage>().functionName, content.GetComponent<UIButtonMessage>().target));
         Engine.Tap(content);
-        Assert.True(ui2.Tutorial.activeSelf);
+        Assert.True(uiFunctions.Tutorial.activeSelf);
         Assert.False(content.GetComponent<Collider>().enabled);
 
         LookDown();
@@ -195,7 +195,7 @@ public class Scene2Tests
         Scene2();
         Host.Step();
         observer.SetActive(true);
-        ui2.SolarSystem_Toy.GetComponent<moon_Touch_Moving>().enabled = true;
+        uiFunctions.SolarSystem_Toy.GetComponent<moon_Touch_Moving>().enabled = true;
         LookDown();
         Drag(Pixel(10, 1.92f), Pixel(x, z));
         Assert.True((observer.transform.localPosition - new Vector3(localX, 0, localZ)).magnitude < 1e-3f, observer.transform.localPosition.ToString());
@@ -210,14 +210,14 @@ public class Scene2Tests
     {
         Scene2();
         Host.Step();
-        f.ShowTouchIcon(2);
+        story.ShowTouchIcon(2);
         Host.Run(1f);
-        Assert.False(f.tutorial2.enabled);
-        f.ShowTouchIcon(0);
+        Assert.False(story.tutorial2.enabled);
+        story.ShowTouchIcon(0);
         Host.Run(0.6f);
-        Assert.True(f.tutorial2.enabled);
+        Assert.True(story.tutorial2.enabled);
         observer.SetActive(true);
-        ui2.SolarSystem_Toy.GetComponent<moon_Touch_Moving>().enabled = true;
+        uiFunctions.SolarSystem_Toy.GetComponent<moon_Touch_Moving>().enabled = true;
         LookDown();
         Drag(Pixel(10, 1.92f), Pixel(10, 0));
         Assert.True(At(2));

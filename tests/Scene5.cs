@@ -96,11 +96,11 @@ class Scene5
         solar.c = draw;
         solar.MainCam = mainCam;
 
-        GameObject time = Engine.Obj("TimeManager");
-        clock = time.Add<TimeControl>();
-        text = time.Add<TimeText>();
+        GameObject timeManager = Engine.Obj("TimeManager");
+        clock = timeManager.Add<TimeControl>();
+        text = timeManager.Add<TimeText>();
         text.dateLabel = Engine.Obj("Date").Add<UILabel>();
-        next = time.Add<checkNextSE>();
+        next = timeManager.Add<checkNextSE>();
         next.drawManager = draw;
         next.label = Engine.Obj("NextEclipse").Add<UILabel>();
 
@@ -125,7 +125,7 @@ class Scene5
         jump.month_img = Engine.Obj("MonthImg").Add<UISprite>();
         jump.day_img = Engine.Obj("DayImg").Add<UISprite>();
         jump.label = Engine.Obj("Prompt").Add<UILabel>();
-        jump.TimeManager = time;
+        jump.TimeManager = timeManager;
         jump.SolarSystem = solarObj;
         jump.dragScroll = Engine.Obj("DragScroll");
         jump.moonTrail = moonReset;
@@ -157,7 +157,7 @@ class Scene5
         jump.controller = control;
         control.MainCam = mainCam;
         control.SolarSys = solarObj;
-        control.TimeManager = time;
+        control.TimeManager = timeManager;
         control.JumpTimeUI = jumpUI;
         control.panel = Engine.Obj("Panel");
         pausePlay = Engine.Obj("PausePlay").Add<UISprite>();

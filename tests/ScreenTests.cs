@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J21 4:3 screens, J22 UI that follows objects, J23 analytics, J24 the inventory example.
+// 4:3 screens, UI that follows objects, analytics, the inventory example.
 public class ScreenTests
 {
     InvDatabase db;
@@ -33,7 +33,7 @@ public class ScreenTests
     {
         Camera cam = null, sun = null, moon = null;
         UILabel label = null;
-        TweenPosition hand = null, vertical = null;
+        TweenPosition horizontal = null, vertical = null;
         UISprite logo = null, credit = null;
         Engine.Scene(level, () =>
         {
@@ -45,8 +45,8 @@ public class ScreenTests
             SunCameraView view = Make<SunCameraView>("View");
             view.c = sun = Make<Camera>("Sun");
             view.moon = moon = Make<Camera>("Moon");
-            hand = Make<TweenPosition>("HandHorizontal");
-            hand.gameObject.Add<TutorialHandControl>();
+            horizontal = Make<TweenPosition>("HandHorizontal");
+            horizontal.gameObject.Add<TutorialHandControl>();
             vertical = Make<TweenPosition>("HandVertical");
             vertical.gameObject.Add<TutorialHandControl>();
             logo = Make<UISprite>("Logo");
@@ -59,8 +59,8 @@ public class ScreenTests
         Assert.Equal(ios ? 20 : 16, label.fontSize);
         Rect rect = ios ? new Rect(0, 0.2f, 0.25f, 0.3f) : new Rect(0, 0, 1, 1);
         Assert.Equal(new[] { rect, rect }, new[] { sun.rect, moon.rect });
-        Assert.Equal(new Vector3(ios ? 220 : 310, -151, 0), hand.from);
-        Assert.Equal(new Vector3(ios ? 350 : 450, -151, 0), hand.to);
+        Assert.Equal(new Vector3(ios ? 220 : 310, -151, 0), horizontal.from);
+        Assert.Equal(new Vector3(ios ? 350 : 450, -151, 0), horizontal.to);
         Assert.Equal(new Vector3(ios ? 365 : 520, 50, 0), vertical.from);
         Assert.Equal(new Vector3(ios ? 365 : 520, -80, 0), vertical.to);
         Assert.Equal(ios ? "logo_ios 1024 768" : " 100 100", logo.spriteName + " " + logo.width + " " + logo.height);

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J13 the simulator clock, J14 jumping to a date, J15 the eclipse calendar (scene 5).
+// The simulator clock, jumping to a date, the eclipse calendar (scene 5).
 public class SimulatorTests
 {
     [Fact]

@@ -3,10 +3,10 @@ using UnityEngine;
 using Vectrosity;
 using Xunit;
 
-// J10 the scene 1 story (the Earth, the Moon and the Sun).
+// The scene 1 story (the Earth, the Moon and the Sun).
 public class StoryTests
 {
-    visualNovelFunction_scene_1 f;
+    visualNovelFunction_scene_1 story;
     visualNovelUI ui;
     changeSolarScale scale;
     GameObject content, sun, earthSys, moonSys, earth, moon, cam, toy;
@@ -98,26 +98,26 @@ public class StoryTests
             UIButtonMessage message = content.Add<UIButtonMessage>();
             (message.target, message.functionName) = (ui.gameObject, "visualNovelStateMachine");
 
-            f = container.Add<visualNovelFunction_scene_1>();
-            (f.visualNovelUI, f.changeSolarScale, f.control, f.contentCollider) = (ui, scale, control, message);
-            f.orbitControl = new[] { earthRun, moonRun };
-            f.uiCamera = Engine.Obj("UICamera").Add<Camera>();
-            (f.cameraTransform, f.nomalTransform, f.enlargeTransform) = (cam.transform, control.solarSystemView, At("Enlarge", new Vector3(20, 0, 0)));
-            f.novelScript = Tweened<UIPanel>("Novel").gameObject;
-            (f.finalScript, f.SubPanel) = (Engine.Obj("Final").Add<UIPanel>(), Engine.Obj("Sub").Add<UIPanel>());
-            f.finalScriptLabelAnchor = Engine.Obj("FinalLabel").Add<UIAnchor>();
-            (f.ta1, f.ta2) = (Tweened<UISprite>("Ta1").GetComponent<TweenAlpha>(), Tweened<UISprite>("Ta2").GetComponent<TweenAlpha>());
-            f.tutorial1 = Tweened<UIPanel>("Enlarge hint").GetComponent<TweenAlpha>();
-            f.tutorial = Tweened<UIPanel>("Reduce hint").GetComponent<TweenAlpha>();
-            f.tutorial2 = Tweened<UISprite>("Touch icon").GetComponent<TweenAlpha>();
-            f.speedBtn = Engine.Obj("Speed");
-            f.speedLabel = Engine.Obj("SpeedLabel").Add<UILabel>();
-            f.drag = container.Add<TwoTouchDrag>();
-            (f.drag.scene, f.drag.go) = (f, container);
+            story = container.Add<visualNovelFunction_scene_1>();
+            (story.visualNovelUI, story.changeSolarScale, story.control, story.contentCollider) = (ui, scale, control, message);
+            story.orbitControl = new[] { earthRun, moonRun };
+            story.uiCamera = Engine.Obj("UICamera").Add<Camera>();
+            (story.cameraTransform, story.nomalTransform, story.enlargeTransform) = (cam.transform, control.solarSystemView, At("Enlarge", new Vector3(20, 0, 0)));
+            story.novelScript = Tweened<UIPanel>("Novel").gameObject;
+            (story.finalScript, story.SubPanel) = (Engine.Obj("Final").Add<UIPanel>(), Engine.Obj("Sub").Add<UIPanel>());
+            story.finalScriptLabelAnchor = Engine.Obj("FinalLabel").Add<UIAnchor>();
+            (story.ta1, story.ta2) = (Tweened<UISprite>("Ta1").GetComponent<TweenAlpha>(), Tweened<UISprite>("Ta2").GetComponent<TweenAlpha>());
+            story.tutorial1 = Tweened<UIPanel>("Enlarge hint").GetComponent<TweenAlpha>();
+            story.tutorial = Tweened<UIPanel>("Reduce hint").GetComponent<TweenAlpha>();
+            story.tutorial2 = Tweened<UISprite>("Touch icon").GetComponent<TweenAlpha>();
+            story.speedBtn = Engine.Obj("Speed");
+            story.speedLabel = Engine.Obj("SpeedLabel").Add<UILabel>();
+            story.drag = container.Add<TwoTouchDrag>();
+            (story.drag.scene, story.drag.go) = (story, container);
 
             UILabel intro = Engine.Obj("Intro").Add<UILabel>();
             intro.text = "Long ago";
-            intro.gameObject.Add<TypewriterEffect>().onFinished.Add(new EventDelegate(f, "FinishInitialLabel"));
+            intro.gameObject.Add<TypewriterEffect>().onFinished.Add(new EventDelegate(story, "FinishInitialLabel"));
         });
     }
 
@@ -156,7 +156,7 @@ public class StoryTests
         Pinch();
         Assert.True(At(2));
         Host.Run(2.5f);
-        Assert.Equal(1, f.tutorial1.GetComponent<UIPanel>().alpha);
+        Assert.Equal(1, story.tutorial1.GetComponent<UIPanel>().alpha);
         Pinch();
         Assert.True(At(3));
         Host.Run(3f);
@@ -186,22 +186,22 @@ public class StoryTests
         Engine.Tap(content);
         Host.Run(1f);
         Engine.Tap(content);
-        Assert.True(At(10) && f.speedBtn.activeSelf);
-        f.SpeedUp();
-        Assert.Equal("X 2", f.speedLabel.text);
+        Assert.True(At(10) && story.speedBtn.activeSelf);
+        story.SpeedUp();
+        Assert.Equal("X 2", story.speedLabel.text);
         Host.Run(6f);
-        Assert.True(At(11) && !f.speedBtn.activeSelf);
-        Assert.InRange(earthRun.pi, 6.2831855f, 6.33f);
+        Assert.True(At(11) && !story.speedBtn.activeSelf);
+        Assert.InRange(earthRun.pi, 2 * Mathf.PI, 6.33f);
 
         Host.Run(1f);
         Engine.Tap(content);
         Assert.True(At(12));
         Host.Run(1f);
         Engine.Tap(content);
-        Assert.Equal(1, f.finalScript.alpha);
-        Assert.True(f.finalScript.gameObject.activeSelf);
+        Assert.Equal(1, story.finalScript.alpha);
+        Assert.True(story.finalScript.gameObject.activeSelf);
         GameManager.instance.CloseFinalBoard();
-        Assert.False(f.finalScript.gameObject.activeSelf);
+        Assert.False(story.finalScript.gameObject.activeSelf);
         Assert.Empty(Host.Errors);
     }
 
@@ -214,7 +214,7 @@ public class StoryTests
         {
             old = Engine.Obj("OldContainer");
             functionContainer c = old.Add<functionContainer>();
-            (c.visualNovelUI, c.initialScript, c.novelScript) = (ui, Tweened<UIPanel>("Initial").gameObject, f.novelScript);
+            (c.visualNovelUI, c.initialScript, c.novelScript) = (ui, Tweened<UIPanel>("Initial").gameObject, story.novelScript);
         });
         GameManager.instance.functionContainer = old;
         Host.Run(1f);
@@ -240,7 +240,7 @@ public class StoryTests
     {
         Scene1();
         Host.Step();
-        f.ShowTouchIcon(step);
+        story.ShowTouchIcon(step);
         if (before > 0)
         {
             Host.Run(before);
@@ -256,7 +256,7 @@ public class StoryTests
     [InlineData("moon", "month", 6.7910047f)]
     [InlineData("moon", "year", 84.00596f)]
     [InlineData("earth", "month", 0.5078191f)]
-    [InlineData("earth", "year", 6.2831855f)]
+    [InlineData("earth", "year", 2 * Mathf.PI)]
     public void MonthAndYearRunsStopAtTheirAnglesAndKeepThem(string planet, string run, float limit)
     {
         Scene1();
@@ -293,12 +293,12 @@ public class StoryTests
         string seen = "";
         for (int i = 0; i < 4; i++)
         {
-            f.SpeedUp();
-            seen += f.speedLabel.text + "/" + moonRun.time + " ";
+            story.SpeedUp();
+            seen += story.speedLabel.text + "/" + moonRun.time + " ";
         }
         Assert.Equal("X 2/2 X 5/5 X 10/10 X 1/1 ", seen);
         earthRun.time = 3;
-        f.SpeedUp();
+        story.SpeedUp();
         Assert.Equal((3f, 1f), (earthRun.time, moonRun.time));
     }
 
@@ -308,11 +308,11 @@ public class StoryTests
         Scene1();
         Host.Step();
         Input.Press("a");
-        f.StartCoroutine(f.goToTheEarthSystemView());
+        story.StartCoroutine(story.goToTheEarthSystemView());
         Host.Run(5.5f);
         Input.Release("a");
         Assert.True(cam.transform.position == new Vector3(20, 2.5f, 0));
-        f.StartCoroutine(f.goToTheSolarSystemView());
+        story.StartCoroutine(story.goToTheSolarSystemView());
         Input.SetTouches(new Touch { position = new Vector2(100, 100) }, new Touch { position = new Vector2(300, 300), deltaPosition = new Vector2(-200, -200) });
         Host.Step(10);
         Input.SetTouches();
