@@ -7,13 +7,13 @@ public class ChangeLogo : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         
-        float width = Screen.width;
-        float height = Screen.height;
+        int width = Screen.width;
+        int height = Screen.height;
 
         // Dividing by the GCD reduces e.g. 2048x1536 to 4:3; only that exact ratio swaps the logo.
-        int gcd = gdc((int)width, (int)height);
-        int rw = (int)width / gcd;
-        int rh = (int)height / gcd;
+        int gcd = gdc(width, height);
+        int rw = width / gcd;
+        int rh = height / gcd;
 
         if (rw == 4 && rh == 3)    // 가로 세로세로 비율 갭 유무
         {

@@ -147,7 +147,7 @@ public class DrawManager : MonoBehaviour
     {
         for (int i = 1; i < SolarEclipse_Date_Data.Count; i++)
         {
-            GameObject _object = Instantiate(catalog) as GameObject;
+            GameObject _object = Instantiate(catalog);
             CalanderLabelControl control = _object.GetComponent<CalanderLabelControl>();
             Debug.Log("i : " + SolarEclipse_Date_Data[i] + " / " + SolarEclipse_Time_Data[i]);
 

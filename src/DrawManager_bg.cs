@@ -103,7 +103,7 @@ public class DrawManager_bg : MonoBehaviour {
                 // cosδ sinα), always at distance rDistance.
                 pos = new Vector3(returnX(fDec, fRA), returnZ(fDec), returnY(fDec, fRA));   //적도좌표계 좌표 변환
 
-                GameObject star = Instantiate(go, pos, Quaternion.identity) as GameObject;  //go 오브젝트를 복사
+                GameObject star = Instantiate(go, pos, Quaternion.identity);  //go 오브젝트를 복사
                 star.transform.parent = this.gameObject.transform;
                 // Size falls linearly with magnitude: m = 0 gives 125, m = 7 gives 15, m = -1.46
                 // gives about 148.

@@ -42,7 +42,7 @@ public class InvAttachmentPoint : MonoBehaviour
 				Transform mTrans = transform;
 				
 				// Instantiate a new child
-				mChild = Object.Instantiate(mPrefab, mTrans.position, mTrans.rotation) as GameObject;
+				mChild = Object.Instantiate(mPrefab, mTrans.position, mTrans.rotation);
 				Transform t = mChild.transform;
 
 				// Set the parent

@@ -341,7 +341,7 @@ public class SelectLabelControl : MonoBehaviour
         labels.Add(go.GetComponent<SelectControl>());
         for(int i = 1; i < 66; i++)
         {
-            GameObject clone = (GameObject)Instantiate(go, go.transform.localPosition, Quaternion.identity);
+            GameObject clone = Instantiate(go, go.transform.localPosition, Quaternion.identity);
             clone.transform.parent = store;
             clone.transform.localScale = Vector3.one;
             string zero;
