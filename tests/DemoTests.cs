@@ -250,10 +250,13 @@ public class DemoTests
 
         Vector3 umbraStart = Line().points3[0];
         barH.value = 1;
-        barV.value = 0.5f;
+        barV.value = 0.25f;
         Host.Step();
         Assert.NotEqual(umbraStart, Line().points3[0]);
         Assert.True(P(person) == Line("_person").points3[0]);
+        // Off the axis the sight lines turn with the observer and stay tangent to the sun.
+        foreach (VectorLine l in new[] { Line("_person"), Line("_person2") })
+            Assert.Equal(2, Vector3.Cross(P(sun) - l.points3[0], (l.points3[1] - l.points3[0]).normalized).magnitude, 3);
         Assert.Empty(Host.Errors);
     }
 
